@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class Z3Input : MonoBehaviour {
+
+    private Vector3 _mouseBeginPos;
+    int fingerId;
+    public float dirScaleX = 0.005f;
+	public float dirScaleY = 0.005f;        
+	public float pow = 0.75f;
+
+    private void onTouchDown(Touch touch) {
+        _mouseBeginPos = touch.position;
+        fingerId = touch.fingerId;
+        MyActor.singleton.fireBegin();
+        // The renderer is hidden while a finger is down and shown again when it is lifted.
+        this.GetComponent<Renderer>().enabled = false;
+    }
+
+    private void onTouchUp(Touch touch) {
+        this.GetComponent<Renderer>().enabled = true;
+        MyActor.singleton.fireEnd();
+    }
+
+    private void onTouchMove(Touch touch) {
+        // Only the finger that started the drag steers the aim.
+        if (fingerId != touch.fingerId) {
+            return;
+        }
+		Vector3 dir = new Vector3 (touch.position.x,touch.position.y);
+		// Aim is the drag offset from the touch-down point, scaled per axis.
+		dir = dir - _mouseBeginPos;
+		dir.x *= dirScaleX;
+		dir.y *= dirScaleY;
+        MyActor.singleton.setFireDir(dir);
+    }
+}
