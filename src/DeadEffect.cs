@@ -1,5 +1,4 @@
 using UnityEngine;
-using caurina.transitions;
 
 public class DeadEffect : MonoBehaviour {
 	public Vector3 moveUp = Vector3.up;

@@ -383,9 +383,9 @@ public class GameUI : MonoBehaviour
         else {
             m_HelpNum = 1;
             m_HelpTexture.mainTexture = HelpTextures[0];
-            // The game is resumed only when help was opened over a paused run and the "NewPlayer"
-            // pref is still "0"; otherwise help returns to the start menu.
-            if (App.singleton.isPause && PlayerPrefs.GetString("NewPlayer", "0").Equals("0"))
+            // Help opened over a paused run (the first-run tutorial among them) resumes it;
+            // otherwise help returns to the start menu.
+            if (App.singleton.isPause)
             {
                 GOUtil.visible(startPanelObj, false);
                 GOUtil.visible(gamePanelObj, true);
@@ -607,14 +607,16 @@ public class GameUI : MonoBehaviour
         }
     }
 
+    private string _playerName = string.Empty;
     public string playerName
     {
         get
         {
-            return "playerName";
+            return _playerName;
         }
         set
         {
+            _playerName = value;
         }
     }
     /// <summary>

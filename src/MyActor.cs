@@ -203,7 +203,7 @@ public class MyActor : MonoBehaviour {
 		int indexAtt = int.Parse (user.getAttack ());
 		// Levels above the table are clamped to the last entry. Level 0 has no bonus; level n uses
 		// entry n-1 as an added fraction, for example "0.1_0.2" at level 2 gives hurt × 1.2.
-		indexAtt = indexAtt >= atts.Length ? atts.Length - 1 : indexAtt;
+		indexAtt = indexAtt > atts.Length ? atts.Length : indexAtt;
 		float attAdd = 0;
 		if (indexAtt == 0) {
 			attAdd = 1;

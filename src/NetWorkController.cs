@@ -59,7 +59,7 @@ public class NetWorkController : MonoBehaviour
 	}
 	
 	//服务器接口
-	private readonly string URL = 
+	public string URL = 
 			"http://203.0.113.10:8018/ToiletWar/tw.go";
 		
 	//注册时发送的数据
@@ -954,9 +954,7 @@ public class NetWorkController : MonoBehaviour
             JsonData json = JsonMapper.ToObject(result);
             UserData.getUserData().setOnLineCount(json["userNum"].ToString());
             JsonData orderList = json["orderList"];
-            // This checks for the USER_RANK key, not the key sent by GetHiddenControl, so the
-            // value is stored only when the reply carries USER_RANK.
-            if (orderList.IsArray && orderList.Count > 0 && orderList[0]["key"].Equals("USER_RANK"))
+            if (orderList.IsArray && orderList.Count > 0 && orderList[0]["key"].Equals("USER_HIDDEN_CONTROL"))
             {
                 JsonData order = orderList[0]["order"];
                 string upstate = order["succ"].ToString();

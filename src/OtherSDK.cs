@@ -132,7 +132,7 @@ public class OtherSDK : MonoBehaviour
             "OnInitCompleteCalled IsLoggedIn='{0}' IsInitialized='{1}'",
             FB.IsLoggedIn,
             FB.IsInitialized);
-        Debug.Log("OnInitComplete:" + logMessage + "   " + AccessToken.CurrentAccessToken.ToString());
+        Debug.Log("OnInitComplete:" + logMessage + "   " + AccessToken.CurrentAccessToken);
     }
 
     //当控制反转时

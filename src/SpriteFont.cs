@@ -103,3 +103,19 @@ public struct SpriteChar
         return amt;
     }
 }
+
+/// <summary>
+/// Keeps a font definition asset; FontStore caches one per asset.
+/// </summary>
+public class SpriteFont
+{
+    /// <summary>
+    /// The font definition this font was made from.
+    /// </summary>
+    public TextAsset fontDef;
+
+    public SpriteFont(TextAsset def)
+    {
+        fontDef = def;
+    }
+}
