@@ -86,7 +86,7 @@ public static class Commands
         {
             if (NetWorkController.httpResponseList.Count > 0)
             {
-                System.Threading.Thread.Sleep(1);
+                System.Threading.Thread.Sleep(2);
             }
             Engine.Step();
         }
@@ -115,8 +115,7 @@ public static class Commands
     // A click reaches the button as NGUI's click list would: only on screen and only when enabled.
     static string Click(string name)
     {
-        GameObject go = Find(name, g => g.GetComponent<Nbutton>() != null || g.GetComponent<NSelectButton>() != null
-            || g.GetComponent<NChangeButton>() != null || g.GetComponent<NSlideButton>() != null);
+        GameObject go = Find(name, IsButton);
         if (go == null)
         {
             return "no button " + name + " on screen";
@@ -187,11 +186,24 @@ public static class Commands
                 sb.Append(' ').Append(p.name);
             }
         }
+        sb.Append("\nbuttons:");
+        foreach (GameObject go in All())
+        {
+            if (go.activeInHierarchy && IsButton(go))
+            {
+                UIButton ub = go.GetComponent<UIButton>();
+                sb.Append(' ').Append(go.name).Append(ub != null && !ub.isEnabled ? "(off)" : "");
+            }
+        }
         App app = App.singleton;
         sb.Append("\nstate: ").Append(app.isPlaying ? "playing" : app.isPause ? "paused" : "menu");
-        if (Zoo3.singleton.isGameOver)
+        if (Zoo3.singleton.isGameOver && !app.isDoNothing)
         {
             sb.Append(", round over");
+        }
+        if (AudioListener.volume == 0)
+        {
+            sb.Append(", sound off");
         }
         foreach (GameObject go in All())
         {
@@ -199,14 +211,25 @@ public static class Commands
             {
                 continue;
             }
-            UILabel l = go.GetComponent<UILabel>();
-            if (l != null && l.enabled && l.text.Length > 0)
+            if (go.GetComponent<RankItem>() != null)
             {
-                sb.Append("\n  ").Append(go.name).Append(": ").Append(l.text);
+                // A leaderboard row reads as one line: rank, name, time.
+                sb.Append("\n  ").Append(go.name).Append(':');
+                foreach (UILabel cl in go.GetComponentsInChildren<UILabel>())
+                {
+                    sb.Append(' ').Append(cl.text).Append(" |");
+                }
+                continue;
+            }
+            UILabel l = go.GetComponent<UILabel>();
+            if (l != null && l.enabled && l.text.Length > 0 && go.transform.parent.GetComponent<RankItem>() == null)
+            {
+                // Tab captions are all named "Tittle", so they go by their tab's name.
+                sb.Append("\n  ").Append(go.name == "Tittle" ? go.transform.parent.name : go.name).Append(": ").Append(l.text);
             }
             TextMesh tm = go.GetComponent<TextMesh>();
             Renderer tr = go.GetComponent<Renderer>();
-            if (tm != null && (tr == null || tr.enabled) && tm.text.Length > 0)
+            if (tm != null && (tr == null || tr.enabled) && tm.text.Length > 0 && go.name != "shadow")
             {
                 sb.Append("\n  ").Append(go.name).Append(" (3D): ").Append(tm.text);
             }
@@ -226,7 +249,7 @@ public static class Commands
             Vector3 s = Camera.main.WorldToScreenPoint(z.transform.position);
             sb.Append("\n  ").Append(z.name).Append(" at (").Append((int)s.x).Append(", ").Append((int)s.y).Append(")");
             Vector2 d = Aim(z.transform.position);
-            sb.Append(", drag (").Append((int)d.x).Append(", ").Append((int)d.y).Append(") from touch down aims at it");
+            sb.Append(", aim: drag (").Append((int)d.x).Append(", ").Append((int)d.y).Append(") from the touch-down point");
         }
         return sb.ToString();
     }
@@ -244,6 +267,12 @@ public static class Commands
         }
         float k = f.z / d.z;
         return new Vector2((k * d.x - f.x) / pad.dirScaleX, (k * d.y - f.y) / pad.dirScaleY);
+    }
+
+    static bool IsButton(GameObject g)
+    {
+        return g.GetComponent<Nbutton>() != null || g.GetComponent<NSelectButton>() != null
+            || g.GetComponent<NChangeButton>() != null || g.GetComponent<NSlideButton>() != null;
     }
 
     // Prefers an object that is active in the scene; an inactive one counts as not found.

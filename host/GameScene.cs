@@ -24,11 +24,14 @@ public static class GameScene
         s_enableAtlas = Go("propEnableAtlas", null, Vector3.zero).AddComponent<UIAtlas>();
         s_disableAtlas = Go("propDisableAtlas", null, Vector3.zero).AddComponent<UIAtlas>();
         GameObject fly = FlyPrefab();
+        // A splash puff where a fly is hit: it swells, fades and goes in half a second.
         GameObject spray = Go("spray", null, Vector3.zero);
-        AutoHideDestroy hide = spray.AddComponent<AutoHideDestroy>();
-        hide.hideOrDestry = AutoHideDestroy.Enum.destroy;
-        hide.time = 1;
-        Rend(Go("splash", spray.transform, Vector3.zero), "spray", true);
+        Rend(spray, "spray", true);
+        DeadEffect puff = spray.AddComponent<DeadEffect>();
+        puff.time = 0.5f;
+        puff.moveUp = Vector3.zero;
+        puff.scaleOffset = Vector3.one * 0.5f;
+        puff.rightOffset = 0;
         GameObject deadEffect = Go("deadEffect", null, Vector3.zero);
         Rend(deadEffect, "deadEffect", true);
         deadEffect.AddComponent<DeadEffect>();
@@ -390,7 +393,7 @@ public static class GameScene
         MeshRenderer body = Rend(fly, "flyBody", false);
         body.sharedMaterial.mainTexture = Tex("flyBody");
         fly.AddComponent<Rigidbody>().isKinematic = true;
-        fly.AddComponent<SphereCollider>().radius = 0.35f;
+        fly.AddComponent<SphereCollider>().radius = 0.5f;
         Sound(fly, "flyDead", 0.5f, false);
         Animation anim = fly.AddComponent<Animation>();
         anim.AddClip(new AnimationClip { length = 0.5f, wrapMode = WrapMode.Loop }, "fei");
@@ -399,11 +402,11 @@ public static class GameScene
         anim.AddClip(new AnimationClip { length = 1, wrapMode = WrapMode.Loop }, "shang_pa");
         Z3Actor actor = fly.AddComponent<Z3Actor>();
         actor._animation = anim;
-        actor.m_HeadMesh = Part("head", fly, new Vector3(0, 0.1f, 0.35f), new Vector3(0.3f, 0.3f, 0.3f));
-        actor.m_FlyMesh_1 = Part("wing1", fly, new Vector3(-0.3f, 0.2f, 0), new Vector3(0.4f, 0.05f, 0.25f));
-        actor.m_FlyMesh_2 = Part("wing2", fly, new Vector3(0.3f, 0.2f, 0), new Vector3(0.4f, 0.05f, 0.25f));
-        Part("leg1", fly, new Vector3(-0.15f, -0.25f, 0.1f), new Vector3(0.05f, 0.2f, 0.05f));
-        Part("leg2", fly, new Vector3(0.15f, -0.25f, 0.1f), new Vector3(0.05f, 0.2f, 0.05f));
+        actor.m_HeadMesh = Part("head", fly, new Vector3(0, 0.15f, 0.5f), new Vector3(0.4f, 0.4f, 0.4f));
+        actor.m_FlyMesh_1 = Part("wing1", fly, new Vector3(-0.45f, 0.3f, 0), new Vector3(0.6f, 0.05f, 0.35f));
+        actor.m_FlyMesh_2 = Part("wing2", fly, new Vector3(0.45f, 0.3f, 0), new Vector3(0.6f, 0.05f, 0.35f));
+        Part("leg1", fly, new Vector3(-0.2f, -0.4f, 0.15f), new Vector3(0.08f, 0.3f, 0.08f));
+        Part("leg2", fly, new Vector3(0.2f, -0.4f, 0.15f), new Vector3(0.08f, 0.3f, 0.08f));
         actor.m_headTex = Tex("flyHead");
         actor.m_headhhTex = Tex("flyHeadLaugh");
         actor.m_HeadMesh.sharedMaterial.mainTexture = actor.m_headTex;

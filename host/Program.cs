@@ -21,6 +21,14 @@ public static class Game
         GameServer server = serverUrl == null ? new GameServer() : null;
         GameScene.Build(serverUrl ?? server.Url);
         Commands.Frames(FirstFrames);
+        // The game signs up or logs in as it comes up; frames go on (a device frame apart) until
+        // the server has answered, for at most three seconds.
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (NetWorkController.httpResponseList.Count > 0 && clock.ElapsedMilliseconds < 3000)
+        {
+            System.Threading.Thread.Sleep(33);
+            Engine.Step();
+        }
         return server;
     }
 }

@@ -68,7 +68,7 @@ public class ItemsWin3d : MonoBehaviour {
 	
 	private void index2xyIndex(int index ,out int x_index ,out int y_index){
 		// Index 7 with xCount 5 and yCount 5 gives x 1, y 2.
-		x_index=index/xCount;
+		x_index=index/yCount;
 		y_index=index%yCount;
 	}
 }

@@ -431,7 +431,7 @@ public class Tween
 
     public Tween fromTo(string property_, Vector4 f, Vector4 t)
     {
-        _propertyList.Add(new Vector3PropertyData(_element, property_, _equations, f, t));
+        _propertyList.Add(new Vector4PropertyData(_element, property_, _equations, f, t));
 
         return this;
     }

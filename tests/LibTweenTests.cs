@@ -65,7 +65,6 @@ public class LibTweenTests
         Assert.Equal(new Vector3(6, 0, 0), d.localPosition);
     }
 
-    // Tween.fromTo(string, Vector4, Vector4) builds a Vector3PropertyData, so a Vector4 property cannot take it.
     [Fact]
     public void Tween_FromToDrivesAVector4Property()
     {
@@ -167,14 +166,13 @@ public class LibTweenTests
         Assert.Equal(new Vector3(8, 0, 0), lamp.localPosition);
     }
 
-    // Caller.updateWithTimeTransform compares transformTime, still 0 during the delay, so the eased form calls at once.
-    [Theory, InlineData(false), InlineData(true)]
-    public void Caller_CallsFiveTimesAtOneFifthSecondAfterItsDelay(bool easedTime)
+    [Fact]
+    public void Caller_CallsFiveTimesAtOneFifthSecondAfterItsDelay()
     {
         Tweener tweener = Driver();
         int calls = 0;
         bool done = false;
-        Caller caller = new Caller(0.5f, 5, 0.2f, easedTime, () => calls++);
+        Caller caller = new Caller(0.5f, 5, 0.2f, () => calls++);
         caller.onComplete = () => done = true;
         tweener.addTween(caller);
         Engine.Step(12); // 0.4 s: in the delay

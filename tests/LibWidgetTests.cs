@@ -366,7 +366,8 @@ public class LibWidgetTests
         Lib.Tap(field.transform.position);
         Assert.True(field.isFocus);
         Engine.Type("Bob");
-        Engine.Step();
+        Engine.Step(); // the text arrives
+        Engine.Step(); // then done
         Assert.Equal("Bob", field.editText);
         Assert.Equal("Bob", field.textMesh.text);
         Assert.Equal(new[] { "OnEnterKey" }, probe.calls);
@@ -453,6 +454,18 @@ public class LibWidgetTests
     }
 
     [Fact]
+    public void FontStore_ParsesEachFontAssetOnce()
+    {
+        World.Fresh();
+        TextAsset font = new TextAsset("<font/>");
+        SpriteFont parsed = FontStore.GetFont(font);
+        Assert.Same(font, parsed.fontDef);
+        Assert.Same(parsed, FontStore.GetFont(font));
+        Assert.NotSame(parsed, FontStore.GetFont(new TextAsset("<font/>")));
+        Assert.Null(FontStore.GetFont(null));
+    }
+
+    [Fact]
     public void L13_RowLaysOutItsItemsAndFollowsADrag()
     {
         Lib.Scene();
@@ -505,7 +518,6 @@ public class LibWidgetTests
         Assert.Equal(new Vector3(0, 0, 10), bar.transform.position); // back at maxPos
     }
 
-    // ItemsWin3d.index2xyIndex takes x = index / xCount, y = index % yCount: with xCount != yCount cells repeat.
     [Fact]
     public void ItemsWin3d_PutsEachChildInItsOwnCell()
     {

@@ -52,7 +52,7 @@ namespace UnityEngine
             Time._frame++;
             float dt = Time._dt;
 
-            TouchScreenKeyboard.Tick(_typeQ);
+            TouchScreenKeyboard.Feed(_typeQ);
             foreach (var k in _keyQ) Input._keys.Add(k);
             _keyQ.Clear();
             if (_typeQ != null) Input._str = _typeQ;
@@ -60,6 +60,7 @@ namespace UnityEngine
             if (_touchQ.Count > 0) Input.Apply(_touchQ.Dequeue());
 
             Guard(() => Physics.Simulate(dt));
+            Guard(MouseEvents);
             for (int i = 0; i < Behaviours.Count; i++)
             {
                 var b = Behaviours[i];
@@ -71,7 +72,11 @@ namespace UnityEngine
             Guard(() => ParticleEmitter.Simulate(dt));
             Guard(() => Animation.Simulate(dt));
             Phase(b => b.Lc.LateUpdate);
-            for (int i = 0; i < Behaviours.Count; i++) if (Behaviours[i]._on) Call(Behaviours[i], Behaviours[i].Lc.OnGUI, null);
+            GUI._keys = true;
+            OnGUI();
+            GUI._keys = false;
+            TouchScreenKeyboard.Done();
+            OnGUI();
             RunCoroutines(true);
             RunDestroys();
             Input.EndFrame();
@@ -84,6 +89,39 @@ namespace UnityEngine
                 var b = Behaviours[i];
                 if (b._on && b._started) Call(b, m(b), null);
             }
+        }
+
+        static GameObject _mouseDown;
+
+        // Finger 0 acts as the mouse: OnMouseDown, OnMouseDrag, OnMouseUp and OnMouseUpAsButton go to the collider under it.
+        static void MouseEvents()
+        {
+            int i = Input._touches.FindIndex(t => t.fingerId == 0);
+            if (i < 0 && _mouseDown is null) return;
+            TouchPhase ph = i < 0 ? TouchPhase.Ended : Input._touches[i].phase;
+            bool down = ph == TouchPhase.Began, up = ph == TouchPhase.Ended || ph == TouchPhase.Canceled;
+            GameObject over = null;
+            Camera cam = Camera.main;
+            if ((down || up) && cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity, -5))
+                over = hit.collider.gameObject;
+            const SendMessageOptions no = SendMessageOptions.DontRequireReceiver;
+            if (down) { _mouseDown = over; over?.SendMessage("OnMouseDown", no); }
+            else if (up)
+            {
+                if (_mouseDown != null)
+                {
+                    if (over == _mouseDown) _mouseDown.SendMessage("OnMouseUpAsButton", no);
+                    _mouseDown.SendMessage("OnMouseUp", no);
+                }
+                _mouseDown = null;
+            }
+            else if (_mouseDown != null) _mouseDown.SendMessage("OnMouseDrag", no);
+        }
+
+        // OnGUI runs once per GUI event, as in the engine: a keyboard event (text controls take Input.inputString) and a repaint.
+        static void OnGUI()
+        {
+            for (int i = 0; i < Behaviours.Count; i++) if (Behaviours[i]._on) Call(Behaviours[i], Behaviours[i].Lc.OnGUI, null);
         }
 
         static void Guard(Action a)
@@ -101,7 +139,7 @@ namespace UnityEngine
                 foreach (var c in g._comps) { c._destroyed = true; if (c is MonoBehaviour mb) mb._on = false; }
             }
             Objects.Clear(); Assets.Clear(); Behaviours.Clear(); Invokes.Clear(); Coroutines.Clear(); Doomed.Clear();
-            _touchQ.Clear(); _keyQ.Clear(); _typeQ = null;
+            _touchQ.Clear(); _keyQ.Clear(); _typeQ = null; _mouseDown = null;
             AssetMode = false;
             Time._t = Time._dt = Time._rt = 0f; Time._scale = 1f; Time._frame = 0;
             Input.Clear();

@@ -72,6 +72,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 800;
         public static int height { get; set; } = 480;
+        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
     public class TouchScreenKeyboard
@@ -84,16 +85,21 @@ namespace UnityEngine
 
         public static TouchScreenKeyboard Open(string text) => _open = new TouchScreenKeyboard { text = text ?? "" };
 
-        // Typed text reaches the open keyboard in one frame; it reports done in the next one.
-        internal static void Tick(string typed)
+        // Typed text reaches the open keyboard before the frame's GUI events; it reports done from the second one on.
+        internal static void Feed(string typed)
         {
             var k = _open;
-            if (k == null) return;
-            if (k._pending) { k.done = true; _open = null; return; }
-            if (typed == null) return;
+            if (k == null || typed == null) return;
             foreach (char c in typed)
                 k.text = c == '\b' ? (k.text.Length > 0 ? k.text.Substring(0, k.text.Length - 1) : "") : k.text + c;
             k._pending = true;
+        }
+
+        internal static void Done()
+        {
+            if (_open == null || !_open._pending) return;
+            _open.done = true;
+            _open = null;
         }
     }
 }
