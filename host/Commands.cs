@@ -15,11 +15,23 @@ public static class Commands
         + " | type TEXT | key escape | scroll NAME VALUE | suspend | return | show | quit";
 
     static Vector2 s_finger;
+    static bool s_suspended;
+
+    // A new start has no finger down and is in the foreground.
+    internal static void Clear()
+    {
+        s_finger = Vector2.zero;
+        s_suspended = false;
+    }
 
     public static string Run(string line)
     {
         string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string cmd = a.Length > 0 ? a[0] : "";
+        if (s_suspended && (cmd == "click" || cmd == "touch" || cmd == "tap" || cmd == "type" || cmd == "key"))
+        {
+            return "the app is in the background (return brings it back)";
+        }
         try
         {
             switch (cmd)
@@ -59,6 +71,7 @@ public static class Commands
                     return Scroll(a[1], Num(a[2]));
                 case "suspend":
                 case "return":
+                    s_suspended = cmd == "suspend";
                     Engine.ApplicationPause(cmd == "suspend");
                     Engine.ApplicationFocus(cmd == "return");
                     Frames(1);

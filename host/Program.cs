@@ -19,6 +19,7 @@ public static class Game
         Application.persistentDataPath = Path.GetFullPath(saveDir);
         Application.streamingAssetsPath = Path.GetFullPath(dataDir);
         GameServer server = serverUrl == null ? new GameServer() : null;
+        Commands.Clear();
         GameScene.Build(serverUrl ?? server.Url);
         Commands.Frames(FirstFrames);
         // The game signs up or logs in as it comes up; frames go on (a device frame apart) until
