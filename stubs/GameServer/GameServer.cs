@@ -52,14 +52,19 @@ public class GameServer : IDisposable
         {
             HttpListenerContext ctx;
             try { ctx = listener.GetContext(); } catch (Exception) { return; }
-            string body;
-            using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
-            string reply;
-            try { reply = Answer(body); } catch (Exception e) { reply = "{\"userNum\":" + Users.Count + ",\"orderList\":[]}"; Console.Error.WriteLine("[GameServer] " + e.Message); }
-            byte[] bytes = Encoding.UTF8.GetBytes(reply);
-            ctx.Response.ContentType = "application/json; charset=utf-8";
-            ctx.Response.ContentLength64 = bytes.Length;
-            try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); } catch (Exception) { }
+            try
+            {
+                string body;
+                using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+                string reply;
+                try { reply = Answer(body); } catch (Exception e) { reply = "{\"userNum\":" + Users.Count + ",\"orderList\":[]}"; Console.Error.WriteLine("[GameServer] " + e.Message); }
+                byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                ctx.Response.ContentType = "application/json; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
         }
     }
 

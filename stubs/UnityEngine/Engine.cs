@@ -145,6 +145,7 @@ namespace UnityEngine
             Input.Clear();
             Screen.width = 800; Screen.height = 480;
             PlayerPrefs._data = null;
+            Random.Reseed(0);
             TouchScreenKeyboard._open = null;
             GUI._next = GUI._focus = null;
         }
