@@ -138,21 +138,29 @@ public static class Commands
         {
             return name + " is disabled";
         }
-        if (go.GetComponent<Nbutton>() != null)
+        // A handler's exception is logged and play goes on, as in the engine.
+        try
         {
-            go.GetComponent<Nbutton>().onClick_Item();
+            if (go.GetComponent<Nbutton>() != null)
+            {
+                go.GetComponent<Nbutton>().onClick_Item();
+            }
+            else if (go.GetComponent<NSelectButton>() != null)
+            {
+                go.GetComponent<NSelectButton>().OnClickSelect_Item();
+            }
+            else if (go.GetComponent<NChangeButton>() != null)
+            {
+                go.GetComponent<NChangeButton>().OnClickChange_Item();
+            }
+            else
+            {
+                go.GetComponent<NSlideButton>().OnClickSlide_Item();
+            }
         }
-        else if (go.GetComponent<NSelectButton>() != null)
+        catch (Exception e)
         {
-            go.GetComponent<NSelectButton>().OnClickSelect_Item();
-        }
-        else if (go.GetComponent<NChangeButton>() != null)
-        {
-            go.GetComponent<NChangeButton>().OnClickChange_Item();
-        }
-        else
-        {
-            go.GetComponent<NSlideButton>().OnClickSlide_Item();
+            Console.WriteLine("[Exception] " + e);
         }
         Frames(1);
         return "";

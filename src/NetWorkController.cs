@@ -632,7 +632,7 @@ public class NetWorkController : MonoBehaviour
 
         request.url = URL;
         request.data = strUser_pre+yonghu.getSID()+strUser_mid
-							+EscapeValue(yonghu.getName().Replace("\\u", "="))
+							+EscapeValue((yonghu.getName() ?? "").Replace("\\u", "="))
 							+strUser_mid2
 							+EscapeValue(yonghu.getHeadURL())
 							+strUser_mid3

@@ -220,11 +220,9 @@ public class RankUI : MonoBehaviour
         }        
     }
 
-    /// <summary>
-    /// A failure returns without closing the loading indicator.
-    /// </summary>
     void loadLocalRank(bool bSuccess)
     {
+        GameUI.singleton.CloseLoading();
         if (!bSuccess)
             return;
 

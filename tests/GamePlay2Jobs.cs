@@ -7,8 +7,9 @@ using Xunit;
 // Steps and readings shared by the game tests G15-G28 and the network rule tests.
 static class G2
 {
-    // Runs frames one at a time until done holds (the server answers in real time), at most max.
-    public static bool Until(Play p, Func<bool> done, int max = 300)
+    // Runs frames one at a time until done holds, at most max. A frame lets 2 ms of real time pass
+    // while a request waits, and a cold first answer can take a few hundred frames.
+    public static bool Until(Play p, Func<bool> done, int max = 900)
     {
         for (int i = 0; i < max && !done(); i++) p.Do("frames 1");
         return done();
@@ -94,7 +95,7 @@ public class GamePlay2Jobs
                 Assert.DoesNotContain("GlobalCell_21", s);
                 Assert.Contains("FBLogin", s);
                 string cached = Path.Combine(p.Save, "UserHead", "fb7.jpg");
-                Assert.True(G2.Until(p, () => File.Exists(cached), 30));
+                Assert.True(G2.Until(p, () => File.Exists(cached), 3000));  // the file is read off the game's thread
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(cached));
 
                 p.Do("scroll GlobalScrollBar 0.15");
@@ -203,7 +204,7 @@ public class GamePlay2Jobs
             using (var p = new Play(null, server))
             {
                 save = p.Save;
-                p.Do("frames 80", "tap NameField", "type Zed");
+                p.Do("frames 80", "tap NameField", "type Zed");  // once the logo has gone
                 Assert.Contains("NameText (3D): Zed", p.Show());
             }
             using (var p = new Play(save, server)) { }  // reads the name and writes it again on quit
@@ -258,7 +259,7 @@ public class GamePlay2Jobs
             Assert.Equal(12, G2.Lines(p, "error:Connection refused"));
             using (var back = new GameServer(port))
             {
-                Assert.True(G2.Until(p, () => p.Log.ToString().Contains("success : EN_NETWORK_REGISTER")));
+                Assert.True(G2.Until(p, () => p.Log.ToString().Contains("success : EN_NETWORK_REGISTER"), 1500));
                 Assert.Single(back.Users);
                 Assert.True(Time.time > 20);
             }
@@ -301,7 +302,7 @@ public class GamePlay2Jobs
             Assert.Equal(1, G2.Lines(p, "TalkingData OnBegin: 11"));
             Assert.Equal(4, G2.Lines(p, "TalkingData OnReward: 30, ShowVungle"));
             Assert.Equal(1, G2.Lines(p, "TalkingData OnPurchase: AttackUpdate, 1, 100"));
-            Assert.Equal(1, G2.Lines(p, "USD, 1000, GooglePlay"));
+            Assert.Equal(1, G2.Lines(p, "USD, 1000, GooglePlay"));  // the coin pack's charge request
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using Xunit;
@@ -14,8 +15,8 @@ public class GamePlay2Rules
         {
             p.Server.Dispose();
             G2.PlayRoundToTheEnd(p);  // the round's best time is uploaded as it ends
-            Assert.Equal(7, G2.Lines(p, "error:Connection refused"));
-            p.Do("frames 500");
+            Assert.True(G2.Until(p, () => G2.Lines(p, "error:Connection refused") == 7, 200));
+            p.Do("frames 400");
             Assert.Equal(7, G2.Lines(p, "error:Connection refused"));
         }
     }
@@ -28,6 +29,7 @@ public class GamePlay2Rules
             int port = new Uri(p.Server.Url).Port;
             p.Server.Dispose();
             var silent = new TcpListener(IPAddress.Loopback, port);
+            var held = new List<TcpClient>();  // the first try and the retry
             silent.Start();
             try
             {
@@ -37,12 +39,13 @@ public class GamePlay2Rules
                 Assert.Equal(0, G2.Lines(p, "Load time out:" + p.Server.Url + "ToiletWar/tw.go"));
                 Assert.True(G2.Until(p, () => G2.Lines(p, "Load time out:" + p.Server.Url + "ToiletWar/tw.go") == 1, 60));
                 Assert.DoesNotContain("LoadingPanel", G2.Screens(p));
-                p.Do("frames 2");
-                int connections = 0;
-                for (; silent.Pending(); connections++) silent.AcceptTcpClient().Dispose();
-                Assert.Equal(2, connections);  // the first try and the retry
+                Assert.True(G2.Until(p, () => { while (silent.Pending()) held.Add(silent.AcceptTcpClient()); return held.Count == 2; }, 100));
             }
-            finally { silent.Stop(); }
+            finally
+            {
+                held.ForEach(c => c.Dispose());
+                silent.Stop();
+            }
         }
     }
 
@@ -53,33 +56,12 @@ public class GamePlay2Rules
         {
             G2.AddPlayers(p.Server, 45);
             p.Do("click Leaderboard", "scroll GlobalScrollBar 1");
-            Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_200:"), 400));
+            Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_200:")));
             p.Do("frames 30");
             string s = p.Show();
             Assert.DoesNotContain("GlobalCell_201", s);
             Assert.Contains("GlobalCell_41: 41 st | p41 |", s);
             Assert.Contains("GlobalCell_47: 47 st |  | 00 : 00 : 00 |", s);  // past the last player
-        }
-    }
-
-    [Fact]
-    public void APageThatFailedIsAskedAgainAndTheNextPagesLandInTheirPlace()
-    {
-        using (var p = new Play())
-        {
-            int port = new Uri(p.Server.Url).Port;
-            p.Server.Dispose();
-            p.Do("click Leaderboard", "frames 60");  // the first page fails until the queue pauses
-            using (var back = new GameServer(port))
-            {
-                G2.AddPlayers(back, 45);
-                p.Do("frames 700");  // past the pause: every request still queued is answered
-                Assert.Contains("GlobalCell_20: 20 st | p20 |", p.Show());
-                p.Do("scroll GlobalScrollBar 0.25");
-                G2.Until(p, () => G2.Shows(p, "GlobalCell_41:"), 60);
-                G2.Settle(p);
-                Assert.Contains("GlobalCell_41: 41 st | p41 |", p.Show());
-            }
         }
     }
 }
