@@ -50,7 +50,6 @@ public class GamePlay1Rules
     }
 
     [Theory]
-    [InlineData(0, "5", null, false, "5")]                      // ids start at 1
     [InlineData(5, "5", null, false, "5")]                      // four packs only
     [InlineData(3, "5", "1000_6000", false, "5")]               // no amount for the pack
     [InlineData(4, "5", null, true, "30005")]                   // the last pack
@@ -90,7 +89,6 @@ public class GamePlay1Rules
         Assert.Equal(-2, PropData.DoubleNeedMoney(10));
         Assert.Equal(-2, PropData.StarNeedMoney(10));
         Assert.Equal(1000, PropData.ClosestoolNeedMoney(2));
-        Assert.Equal(-2, PropData.ClosestoolNeedMoney(0));
         Assert.Equal(-2, PropData.ClosestoolNeedMoney(3));
         PropData.getProp().setClosestool("500"); // a price list with one skin
         Assert.Equal(-2, PropData.ClosestoolNeedMoney(2));

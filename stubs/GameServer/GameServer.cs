@@ -69,7 +69,7 @@ public class GameServer : IDisposable
     }
 
     // Body: raw text such as [{key:'USER_REG',order:{...}}]; a form-encoded body is decoded first.
-    public string Answer(string body)
+    string Answer(string body)
     {
         body = body.Trim();
         if (body.Length > 0 && body[0] != '[' && body[0] != '{')

@@ -27,7 +27,6 @@ namespace Facebook.Unity
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string TokenString { get; internal set; }
         public string UserId { get; internal set; }
         public override string ToString() => "AccessToken(" + UserId + ")";
     }
@@ -56,7 +55,7 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<IResult> callback)
         {
             if (testUser == null) { callback?.Invoke(Result.Cancel); return; }
-            AccessToken.CurrentAccessToken = new AccessToken { TokenString = "token-" + testUser, UserId = testUser };
+            AccessToken.CurrentAccessToken = new AccessToken { UserId = testUser };
             callback?.Invoke(Result.Ok(new { access_token = "token-" + testUser, user_id = testUser }));
         }
 

@@ -11,14 +11,9 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
     }
 
-    public abstract class TrackedReference { }
-
-    public class AnimationState : TrackedReference
+    public class AnimationState
     {
-        internal AnimationState(AnimationClip clip) { this.clip = clip; }
-        public AnimationClip clip { get; }
-        public string name => clip.name;
-        public float length => clip.length;
+        internal AnimationState() { }
     }
 
     public class Animation : Behaviour
@@ -51,8 +46,6 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) { Own(); return _clips.Find(c => c.name == name); }
 
-        public AnimationState this[string name] { get { AnimationClip c = GetClip(name); return c == null ? null : new AnimationState(c); } }
-
         public bool isPlaying { get { Own(); return _playing != null; } }
 
         public bool IsPlaying(string name) { Own(); return _playing == name; }
@@ -74,7 +67,7 @@ namespace UnityEngine
             if (c == null) return null;
             if (_playing == null) { _playing = animation; _time = 0; }
             else _queue.Add(animation);
-            return new AnimationState(c);
+            return new AnimationState();
         }
 
         public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f) => PlayQueued(animation);

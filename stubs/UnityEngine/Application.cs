@@ -6,9 +6,9 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11 }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, Unknown = 42 }
+    public enum SystemLanguage { English = 10 }
 
     public class Application
     {
@@ -130,9 +130,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
-        public TextAsset(string text) { this.text = text; }
-        public string text { get; set; } = "";
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
+        public TextAsset(string text) { }
     }
 }

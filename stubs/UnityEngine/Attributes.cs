@@ -25,16 +25,9 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> st = new Stack<IEnumerator>();
         internal object wait;
-        internal float until;
         internal int frame;
         internal bool done;
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
 }

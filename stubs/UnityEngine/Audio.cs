@@ -13,7 +13,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         // A clip stops playing once its length has passed in real time, unless it loops.
         public bool isPlaying => _playing && (loop || clip != null && Time.realtimeSinceStartup - _started < clip.length);
         public void Play() { _playing = true; _started = Time.realtimeSinceStartup; }

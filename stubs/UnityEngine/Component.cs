@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public GameObject gameObject => _go;
         public Transform transform => _go?._tr;
-        public string tag { get => _go.tag; set => _go.tag = value; }
         public bool CompareTag(string tag) => _go.CompareTag(tag);
 
         public T GetComponent<T>() => _go.GetComponent<T>();
@@ -17,10 +16,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(_go, methodName, value, options, 0);
-        public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(_go, methodName, null, options, 0);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(_go, methodName, value, options, 1);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => Engine.Send(_go, methodName, null, options, 1);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(_go, methodName, parameter, options, 2);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => Engine.Send(_go, methodName, null, options, 2);
     }
 
@@ -45,8 +41,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.Invokes.Add(new Engine.Inv { b = this, name = methodName, at = Time.time + time, rate = -1f });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invokes.Add(new Engine.Inv { b = this, name = methodName, at = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => Engine.Invokes.RemoveAll(i => ReferenceEquals(i.b, this));
-        public void CancelInvoke(string methodName) => Engine.Invokes.RemoveAll(i => ReferenceEquals(i.b, this) && i.name == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -349,7 +349,6 @@ namespace UnityEngine
                 if (cur is IEnumerator sub) { co.st.Push(sub); continue; }
                 co.wait = cur;
                 co.frame = Time.frameCount;
-                if (cur is WaitForSeconds w) co.until = Time.time + w.seconds;
                 return;
             }
         }
@@ -363,7 +362,6 @@ namespace UnityEngine
                 bool ready = co.wait is WaitForEndOfFrame ? endOfFrame
                     : !endOfFrame && co.frame < Time.frameCount && co.wait switch
                     {
-                        WaitForSeconds _ => Time.time + 1e-4f >= co.until,
                         WWW w => w.isDone,
                         Coroutine c => c.done,
                         _ => true

@@ -131,9 +131,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, methodName, value, options, 0);
-        public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, options, 0);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, methodName, value, options, 1);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, methodName, parameter, options, 2);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, options, 2);
+        internal void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, options, 0);
     }
 }

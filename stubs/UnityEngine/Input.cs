@@ -20,11 +20,10 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -36,15 +35,12 @@ namespace UnityEngine
         public static string inputString => _str;
         public static Vector3 mousePosition => _mouse;
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
-        public static int touchCount => _touches.Count;
-        public static Touch GetTouch(int index) => _touches[index];
         public static Touch[] touches => _touches.ToArray();
 
         internal static void Apply((TouchPhase phase, Vector2 pos) e)
         {
             int i = _touches.FindIndex(t => t.fingerId == 0);
             var t = i >= 0 && e.phase != TouchPhase.Began ? _touches[i] : new Touch { position = e.pos };
-            t.deltaPosition = e.pos - t.position;
             t.position = e.pos;
             t.phase = e.phase;
             if (i >= 0) _touches[i] = t; else _touches.Add(t);
@@ -60,7 +56,6 @@ namespace UnityEngine
             {
                 var t = _touches[i];
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = default;
                 _touches[i] = t;
             }
         }

@@ -6,7 +6,6 @@ namespace UnityEngine
         public Vector3 position { get; set; }
         public Vector3 velocity { get; set; }
         public float energy { get; set; }
-        public float startEnergy { get; set; }
     }
 
     public class ParticleEmitter : Component
@@ -47,7 +46,7 @@ namespace UnityEngine
                     {
                         position = transform.position,
                         velocity = transform.rotation * localVelocity + Vector3.Scale(r, rndVelocity),
-                        energy = e, startEnergy = e
+                        energy = e
                     });
                 }
             }

@@ -91,7 +91,7 @@ namespace UnityEngine
         bool _kinematic;
         public bool isKinematic { get => _kinematic; set { _kinematic = value; if (value) velocity = Vector3.zero; } }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
+        float mass { get; } = 1f;
         public Vector3 velocity { get; set; }
         // A plain force acts for one of Unity's default fixed steps (0.02 s), the step the game's force scales were tuned on.
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * (0.02f / mass); }

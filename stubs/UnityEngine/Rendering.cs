@@ -51,18 +51,14 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color color) => _colors[propertyName] = color;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-    }
+    public class Texture : Object { }
 
     public enum TextureFormat { RGB24 = 3 }
 
     public class Texture2D : Texture
     {
         byte[] _bytes = new byte[0];
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public bool LoadImage(byte[] data) { _bytes = data ?? new byte[0]; return true; }
         public byte[] EncodeToPNG() => _bytes;

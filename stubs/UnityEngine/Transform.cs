@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => _parent is null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
         public Vector3 localEulerAngles
         {
             get => _hint ?? _lr.eulerAngles;
@@ -64,7 +62,6 @@ namespace UnityEngine
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -77,9 +74,6 @@ namespace UnityEngine
             if (_parent is not null) p = _parent.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(_lr) * (p - _lp), _ls);
         }
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Rotate(Vector3 eulerAngles) => localRotation = _lr * Quaternion.Euler(eulerAngles);
 
