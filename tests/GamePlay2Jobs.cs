@@ -107,19 +107,15 @@ public class GamePlay2Jobs
                 Assert.DoesNotContain("LocalCell", p.Show());
                 // ... and opens on the second tap after a sign-in, with the friends' rows.
                 Facebook.Unity.FB.TestLogIn("fb90", "Ann", new[] { "fb2", "fb3" });
-                try
-                {
-                    p.Do("click FriendsTab");
-                    G2.Settle(p);
-                    p.Do("click FriendsTab");
-                    G2.Settle(p);
-                    s = p.Show();
-                    Assert.Contains("LocalCell_1: 1 st | p02 |", s);
-                    Assert.Contains("LocalCell_3: 3 st | Ann |", s);
-                    Assert.Contains("MyTime: 00 : 00 : 00", s);
-                    Assert.DoesNotContain("LoadingPanel", s.Split('\n')[0]);
-                }
-                finally { Facebook.Unity.FB.TestLogIn(null, null, null); }
+                p.Do("click FriendsTab");
+                G2.Settle(p);
+                p.Do("click FriendsTab");
+                G2.Settle(p);
+                s = p.Show();
+                Assert.Contains("LocalCell_1: 1 st | p02 |", s);
+                Assert.Contains("LocalCell_3: 3 st | Ann |", s);
+                Assert.Contains("MyTime: 00 : 00 : 00", s);
+                Assert.DoesNotContain("LoadingPanel", s.Split('\n')[0]);
             }
         }
     }
@@ -134,15 +130,11 @@ public class GamePlay2Jobs
             p.Do("click Leaderboard", "click FBLogin");
             Assert.Contains("FBLogin", p.Show());
             Facebook.Unity.FB.TestLogIn("fb1", "Ann", new[] { "fb2", "fb3" });
-            try
-            {
-                p.Do("click FBLogin");
-                G2.Settle(p);
-                GameServer.Player me = p.Server.Users.Single();
-                Assert.Equal(("fb1", "Ann"), (me.Fid, me.Name));
-                Assert.Equal(new[] { "fb2", "fb3" }, me.Friends);
-            }
-            finally { Facebook.Unity.FB.TestLogIn(null, null, null); }
+            p.Do("click FBLogin");
+            G2.Settle(p);
+            GameServer.Player me = p.Server.Users.Single();
+            Assert.Equal(("fb1", "Ann"), (me.Fid, me.Name));
+            Assert.Equal(new[] { "fb2", "fb3" }, me.Friends);
         }
     }
 

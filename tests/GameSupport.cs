@@ -40,6 +40,7 @@ public sealed class Play : IDisposable
     public void Dispose()
     {
         Commands.Run("quit");
+        Facebook.Unity.FB.TestLogIn(null, null, null);
         if (_ownServer) Server.Dispose();
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
     }

@@ -185,16 +185,24 @@ public class LibWidgetTests
             .OrderBy(i => -i.transform.localPosition.y).Select(i => i.text).ToList();
     }
 
-    [Fact]
-    public void L8_ListShowsAWindowOfItemsAndSearchFiltersIt()
+    // A list of four rows at depth 20.
+    static List3d List()
     {
-        Lib.Scene();
         GameObject go = new GameObject("list");
         go.transform.position = new Vector3(0, 0, 20);
         List3d list = go.AddComponent<List3d>();
         list.itemPrefab = RowPrefab();
         list.showLine = 4;
         list.itemSize = 1;
+        return list;
+    }
+
+    [Fact]
+    public void L8_ListShowsAWindowOfItemsAndSearchFiltersIt()
+    {
+        Lib.Scene();
+        List3d list = List();
+        GameObject go = list.gameObject;
         Engine.Step(10); // Start fills it with sample rows
         Assert.Equal(new[] { "list0", "list1", "list2", "list3" }, Shown(go));
         list.find("好友");
@@ -212,12 +220,8 @@ public class LibWidgetTests
     {
         Lib.Scene();
         LibProbe probe = Probe();
-        GameObject go = new GameObject("list");
-        go.transform.position = new Vector3(0, 0, 20);
-        List3d list = go.AddComponent<List3d>();
-        list.itemPrefab = RowPrefab();
-        list.showLine = 4;
-        list.itemSize = 1;
+        List3d list = List();
+        GameObject go = list.gameObject;
         list.sliderSpeed = 0.01f;
         list.onHandleObjct = probe;
         Engine.Step(10);
@@ -465,24 +469,29 @@ public class LibWidgetTests
         Assert.Null(FontStore.GetFont(null));
     }
 
-    [Fact]
-    public void L13_RowLaysOutItsItemsAndFollowsADrag()
+    // A draggable row at depth 10, items 1.5 apart, kept between x -5 and maxX. The items are
+    // boxes made right to left, since the row orders them by where they stand, not by creation.
+    static GameObject Bar(float maxX, params string[] items)
     {
-        Lib.Scene();
-        GameObject bar = Lib.Spawn(() =>
+        return Lib.Spawn(() =>
         {
             GameObject go = new GameObject("bar");
             go.transform.position = new Vector3(0, 0, 10);
-            Lib.Box("c", new Vector3(9, 0, 10), go.transform);
-            Lib.Box("a", new Vector3(-9, 0, 10), go.transform);
-            Lib.Box("b", new Vector3(0, 0, 10), go.transform);
+            for (int i = items.Length - 1; i >= 0; i--) Lib.Box(items[i], new Vector3(9 * i - 9, 0, 10), go.transform);
             ItemsBar3d b = go.AddComponent<ItemsBar3d>();
             b.offset = new Vector3(1.5f, 0, 0);
             b.dragEnable = true;
             b.minPos = new Vector3(-5, 0, 10);
-            b.maxPos = new Vector3(5, 0, 10);
+            b.maxPos = new Vector3(maxX, 0, 10);
             return go;
         });
+    }
+
+    [Fact]
+    public void L13_RowLaysOutItsItemsAndFollowsADrag()
+    {
+        Lib.Scene();
+        GameObject bar = Bar(5, "a", "b", "c");
         Assert.Equal(new Vector3(0, 0, 0), bar.transform.Find("a").localPosition);
         Assert.Equal(new Vector3(1.5f, 0, 0), bar.transform.Find("b").localPosition);
         Assert.Equal(new Vector3(3, 0, 0), bar.transform.Find("c").localPosition);
@@ -497,18 +506,7 @@ public class LibWidgetTests
     public void ItemsBar3d_FlingCarriesOnThenSettlesBackInsideItsBounds()
     {
         Lib.Scene();
-        GameObject bar = Lib.Spawn(() =>
-        {
-            GameObject go = new GameObject("bar");
-            go.transform.position = new Vector3(0, 0, 10);
-            Lib.Box("a", new Vector3(0, 0, 10), go.transform);
-            ItemsBar3d b = go.AddComponent<ItemsBar3d>();
-            b.offset = new Vector3(1.5f, 0, 0);
-            b.dragEnable = true;
-            b.minPos = new Vector3(-5, 0, 10);
-            b.maxPos = new Vector3(0, 0, 10);
-            return go;
-        });
+        GameObject bar = Bar(0, "a");
         Vector2 p = Lib.Px(new Vector3(0, 0, 10));
         Lib.Drag(new Vector3(0, 0, 10), p + new Vector2(12, 0), p + new Vector2(24, 0));
         float released = bar.transform.position.x;
