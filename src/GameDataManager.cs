@@ -9,7 +9,6 @@ using UnityEngine;
 public static class GameDataManager
 {
     static readonly string[] files = { "Prop.bytes", "Iap.bytes", "User.bytes" };
-    static readonly object saveLock = new object();
 
     /// <summary>
     /// Copies the shipped files that are missing; an existing file, User.bytes above all, is kept.
@@ -38,7 +37,6 @@ public static class GameDataManager
 
     /// <summary>
     /// Writes the current User in the shape UserData.loadData reads, with "" for a null field.
-    /// Writes are serialised, so calls in one frame do not interleave.
     /// </summary>
     public static void SaveDataThread()
     {
@@ -59,10 +57,7 @@ public static class GameDataManager
         JsonData root = new JsonData();
         root["User"] = user;
         string text = GameTool.Encrypt(root.ToJson(), true);
-        lock (saveLock)
-        {
-            File.WriteAllText(Path.Combine(getFilePathURL(), "User.bytes"), text);
-        }
+        File.WriteAllText(Path.Combine(getFilePathURL(), "User.bytes"), text);
     }
 
     public static string GetUserPath()

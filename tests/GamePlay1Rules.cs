@@ -1,21 +1,12 @@
-using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 // The purchase rules the shop (G12-G14) rests on: UserData's limits and PropData's answers.
 public class GamePlay1Rules
 {
-    // The shipped data files, copied and loaded as App.Awake does.
+    // The shipped data files, copied and loaded by the start.
     static User Load()
     {
-        World.Fresh();
-        Application.persistentDataPath = World.TempDir();
-        Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "data");
-        GameDataManager.CopyData();
-        IapData.loadData();
-        UserData.loadData();
-        PropData.loadData();
+        using (new Play()) { }
         return UserData.getUserData();
     }
 

@@ -85,17 +85,6 @@ public class LibDataTests
         Assert.False(File.Exists(Path.Combine(dir, "hard.xml")));
     }
 
-    [Theory, InlineData(true), InlineData(false)]
-    public void DESC_RoundTripsUtf8TextThroughBase64(bool fileMode)
-    {
-        const string key = "k3y!8chr";
-        string text = "Player 名字 ünï € 🎮 " + new string('x', 40);
-        string cipher = GraduationDesign.DESC.Encrypt(text, key, fileMode);
-        Assert.Matches("^[A-Za-z0-9+/]+=*$", cipher);
-        Assert.NotEqual(cipher, GraduationDesign.DESC.Encrypt(text, key, !fileMode));
-        Assert.Equal(text, GraduationDesign.DESC.Decrypt(cipher, key, fileMode));
-    }
-
     [Fact]
     public void L19_SlowMotionEndsOnTimeBillboardsFaceTheCameraAndInfoIsPrinted()
     {

@@ -9,6 +9,8 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using LitJson;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 public class GameServer : IDisposable
 {
@@ -68,22 +70,13 @@ public class GameServer : IDisposable
         }
     }
 
-    // Body: raw text such as [{key:'USER_REG',order:{...}}]; a form-encoded body is decoded first.
+    // Body: raw text such as [{key:'USER_REG',order:{...}}] (unquoted keys, '…' strings).
     string Answer(string body)
     {
-        body = body.Trim();
-        if (body.Length > 0 && body[0] != '[' && body[0] != '{')
-        {
-            body = WebUtility.UrlDecode(body);
-            int eq = body.IndexOf('=');
-            if (eq >= 0 && body.IndexOf('[') > eq) body = body.Substring(eq + 1);
-        }
-        object req = new Parser(body).Value();
-        var first = (req as List<object>)?.FirstOrDefault() ?? req;
-        var cmd = first as Dictionary<string, object> ?? new Dictionary<string, object>();
+        JToken req = JToken.ReadFrom(new JsonTextReader(new StringReader(body)) { DateParseHandling = DateParseHandling.None });
+        var cmd = ((req as JArray)?.FirstOrDefault() ?? req) as JObject ?? new JObject();
         string key = Str(cmd, "key");
-        var order = cmd.TryGetValue("order", out var o) ? o as Dictionary<string, object> : null;
-        order ??= new Dictionary<string, object>();
+        var order = cmd["order"] as JObject ?? new JObject();
         lock (Users)
         {
             object reply = Handle(key, order);
@@ -103,7 +96,7 @@ public class GameServer : IDisposable
         }
     }
 
-    object Handle(string key, Dictionary<string, object> order)
+    object Handle(string key, JObject order)
     {
         Player me = Users.FirstOrDefault(u => u.Sid == Str(order, "sid"));
         var succ = new Dictionary<string, object> { ["succ"] = me != null ? "true" : "false" };
@@ -126,14 +119,14 @@ public class GameServer : IDisposable
                 if (me != null) { me.Name = Str(order, "name"); me.Image = Str(order, "image"); me.Fid = Str(order, "fid"); }
                 return succ;
             case "USER_FRIEND_UPDATE":
-                if (me != null && order.TryGetValue("friends", out var fr) && fr is List<object> fl)
-                    me.Friends = fl.OfType<Dictionary<string, object>>().Select(f => Str(f, "fid")).Where(f => f != "" && f != me.Fid).Distinct().ToList();
+                if (me != null && order["friends"] is JArray fl)
+                    me.Friends = fl.OfType<JObject>().Select(f => Str(f, "fid")).Where(f => f != "" && f != me.Fid).Distinct().ToList();
                 return succ;
             case "SCORE_RANK":
             {
                 int page = Math.Max(0, (int)Num(order, "pageid", 0)), size = Math.Max(0, (int)Num(order, "pagesize", 20));
                 var board = Board();
-                if (order.TryGetValue("isfriend", out var isf) && isf is bool b && b)
+                if ((order["isfriend"] as JValue)?.Value is true)
                     board = me == null ? new List<Player>() : board.Where(u => u == me || (u.Fid != "" && me.Friends.Contains(u.Fid))).ToList();
                 return board.Skip(page * size).Take(size).Select(u => (object)new Dictionary<string, object>
                     { ["name"] = u.Name, ["score"] = u.Score.ToString(CultureInfo.InvariantCulture), ["imageurl"] = u.Image, ["facebookid"] = u.Fid }).ToList();
@@ -153,11 +146,11 @@ public class GameServer : IDisposable
     // Best (longest) time first; ties keep registration order.
     List<Player> Board() => Users.OrderByDescending(u => u.Score).ThenBy(u => u.Id).ToList();
 
-    static string Str(Dictionary<string, object> d, string k) =>
-        d.TryGetValue(k, out var v) && v != null ? Convert.ToString(v, CultureInfo.InvariantCulture) : "";
+    static string Str(JObject d, string k) =>
+        d[k] is JValue v && v.Value != null ? Convert.ToString(v.Value, CultureInfo.InvariantCulture) : "";
 
-    static double Num(Dictionary<string, object> d, string k, double def) =>
-        d.TryGetValue(k, out var v) && double.TryParse(Convert.ToString(v, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out double n) ? n : def;
+    static double Num(JObject d, string k, double def) =>
+        double.TryParse(Str(d, k), NumberStyles.Float, CultureInfo.InvariantCulture, out double n) ? n : def;
 
     static JsonData ToJson(object v)
     {
@@ -166,71 +159,5 @@ public class GameServer : IDisposable
         if (v is List<object> l) { j.SetJsonType(JsonType.Array); foreach (var e in l) j.Add(ToJson(e)); }
         else { j.SetJsonType(JsonType.Object); foreach (var p in (Dictionary<string, object>)v) j[p.Key] = ToJson(p.Value); }
         return j;
-    }
-
-    // Tolerant reader for the JavaScript-style text: unquoted keys, '…' or "…" strings, numbers, true/false/null, arrays, objects.
-    class Parser
-    {
-        readonly string s; int i;
-        public Parser(string text) { s = text; }
-
-        void Ws() { while (i < s.Length && char.IsWhiteSpace(s[i])) i++; }
-        char Peek() { Ws(); return i < s.Length ? s[i] : '\0'; }
-
-        public object Value()
-        {
-            char c = Peek();
-            if (c == '{')
-            {
-                var d = new Dictionary<string, object>(); i++;
-                while (Peek() != '}' && i < s.Length)
-                {
-                    string k = Peek() == '\'' || Peek() == '"' ? Quoted() : Word();
-                    if (Peek() == ':') i++;
-                    d[k] = Value();
-                    if (Peek() == ',') i++;
-                }
-                i++;
-                return d;
-            }
-            if (c == '[')
-            {
-                var l = new List<object>(); i++;
-                while (Peek() != ']' && i < s.Length) { l.Add(Value()); if (Peek() == ',') i++; }
-                i++;
-                return l;
-            }
-            if (c == '\'' || c == '"') return Quoted();
-            string w = Word();
-            if (w == "true" || w == "false") return w == "true";
-            if (w == "null" || w == "") { if (w == "") i++; return null; }
-            return double.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out double n) ? n : w;
-        }
-
-        string Word()
-        {
-            int st = i;
-            while (i < s.Length && (char.IsLetterOrDigit(s[i]) || "_$.+-".IndexOf(s[i]) >= 0)) i++;
-            return s.Substring(st, i - st);
-        }
-
-        string Quoted()
-        {
-            char q = s[i++];
-            var sb = new StringBuilder();
-            while (i < s.Length && s[i] != q)
-            {
-                char c = s[i++];
-                if (c == '\\' && i < s.Length)
-                {
-                    c = s[i++];
-                    if (c == 'u' && i + 4 <= s.Length && int.TryParse(s.Substring(i, 4), NumberStyles.HexNumber, null, out int u)) { c = (char)u; i += 4; }
-                    else c = c == 'n' ? '\n' : c == 't' ? '\t' : c == 'r' ? '\r' : c == 'b' ? '\b' : c == 'f' ? '\f' : c;
-                }
-                sb.Append(c);
-            }
-            i++;
-            return sb.ToString();
-        }
     }
 }
