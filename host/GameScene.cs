@@ -224,19 +224,18 @@ public static class GameScene
         GameObject sdkObj = Root("OtherSDK", Vector3.zero);
         OtherSDK sdk = sdkObj.AddComponent<OtherSDK>();
 
-        // The menus (NGUI), under the camera at one NGUI pixel per screen pixel.
-        GameObject gameUIObj = Root("GameUI", Vector3.zero);
-        GameUI ui = gameUIObj.AddComponent<GameUI>();
+        // The menus (NGUI), under the camera at one NGUI pixel per screen pixel; GameUI sits on
+        // their root, above the panels.
+        GameObject uiRoot = Go("UI Root", cam, new Vector3(0, 0, 1));
+        uiRoot.transform.localScale = Vector3.one * (Mathf.Tan(30 * Mathf.Deg2Rad) / 240);
+        Transform ur = uiRoot.transform;
+        uiRoot.SetActive(false);
+        GameUI ui = uiRoot.AddComponent<GameUI>();
         ui.m_fireMaterial = waterMat;
         ui.m_fireTex = fireTex;
         ui.m_fireDoubleTex = Tex("waterDouble");
         ui.m_starProp = starKill;
         ui.m_DoublePropTime = 10;
-
-        GameObject uiRoot = Go("UI Root", cam, new Vector3(0, 0, 1));
-        uiRoot.transform.localScale = Vector3.one * (Mathf.Tan(30 * Mathf.Deg2Rad) / 240);
-        Transform ur = uiRoot.transform;
-        uiRoot.SetActive(false);
 
         // Start screen.
         GameObject start = Panel("StartPanel", ur, true);
@@ -246,7 +245,8 @@ public static class GameScene
         Button("Shop", st, -160, -100, ui, "onShop");
         Button("Leaderboard", st, 160, -100, ui, "OnLeaderboard");
         Button("Share", st, -300, -200, ui, "OnShareItem");
-        Button("Invite", st, -180, -200, null, "OnShareItem").gameObject.AddComponent<ShareItem>();
+        Nbutton invite = Button("Invite", st, -180, -200, null, "OnShareItem");
+        invite.onHandleObjct = invite.gameObject.AddComponent<ShareItem>();
         Button("SMS", st, -60, -200, ui, "OnShareSMSItem");
         Nbutton videoAd = Button("VideoAd", st, 60, -200, ui, "OnShowADItem");
         ADItem adItem = videoAd.gameObject.AddComponent<ADItem>();
@@ -377,8 +377,9 @@ public static class GameScene
         ui.loadingPanelObj = loading;
 
         // Everything wakes in this order: the camera first (Camera.main), then the managers, App
-        // (which loads the data files), the player, the spawner, the menu controller, the menus.
-        foreach (GameObject root in new[] { cameraRoot, uiManagerObj, netObj, appObj, room, player, creatorObj, sdkObj, gameUIObj })
+        // (which loads the data files), the player, the spawner, the menus (GameUI, on their root,
+        // first).
+        foreach (GameObject root in new[] { cameraRoot, uiManagerObj, netObj, appObj, room, player, creatorObj, sdkObj })
         {
             root.SetActive(true);
         }

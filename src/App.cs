@@ -27,6 +27,7 @@ public class App : MonoBehaviour
     public float _timeScale;
     public static float deltaTime;
     private STATE _state = STATE.DoNothing;
+    private bool _pausedByUnity = false;
 
     public List<GameObject> listeners;
 
@@ -149,6 +150,7 @@ public class App : MonoBehaviour
         }
 
         _state = STATE.Pausing;
+        _pausedByUnity = false;
         _timeScale = 0;
         AudioListener.pause = true;
         foreach (GameObject listener in listeners)
@@ -171,6 +173,7 @@ public class App : MonoBehaviour
         }
 
         _state = STATE.Pausing;
+        _pausedByUnity = true;
         _timeScale = 0;
         AudioListener.pause = true;
         foreach (GameObject listener in listeners)
@@ -225,8 +228,8 @@ public class App : MonoBehaviour
     }
 
     /// <summary>
-    /// A suspend while playing pauses the game. On return, any paused game is resumed, including
-    /// one the player paused, because both use the Pausing state.
+    /// A suspend while playing pauses the game. On return, only that pause is resumed; a pause
+    /// the player chose stays.
     /// </summary>
     void OnApplicationPause(bool v)
     {
@@ -234,7 +237,7 @@ public class App : MonoBehaviour
         {
             pauseByUnity();
         }
-        else if (!v && isPause)
+        else if (!v && isPause && _pausedByUnity)
         {
             resume();
         }

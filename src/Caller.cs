@@ -62,7 +62,7 @@ public class Caller : Tween
     }
 
     public Caller(Info info)
-        : base(null, info)
+        : base(null, info.time, info.delay, Equations.getEquation(info.equations))
     {
         init(info.time, info.repeatRate, info.isTimeTransform);
     }

@@ -437,9 +437,11 @@ public class GameUI : MonoBehaviour
     private void OnProp_Double()
     {
         m_DoublePropItem.useProp();
-        MyActor.singleton.hurt = MyActor.singleton.hurt * 2;
-        // Using it again while active pushes the end time back, but it doubles hurt a second time
-        // and only one halving follows.
+        // Using it again while active only pushes the end time back.
+        if (m_fStartTime == -1)
+        {
+            MyActor.singleton.hurt = MyActor.singleton.hurt * 2;
+        }
         m_fStartTime = Time.time + m_DoublePropTime;
         m_fireMaterial.mainTexture = m_fireDoubleTex;
     }

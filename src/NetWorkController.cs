@@ -687,6 +687,7 @@ public class NetWorkController : MonoBehaviour
     {
         if(!_bLogined)
         {
+            RankData.loadDataOver(false);
             return;
         }
         User yonghu = UserData.getUserData();
@@ -744,6 +745,7 @@ public class NetWorkController : MonoBehaviour
     {
         if(!_bLogined)
         {
+            RankData.loadFirendDataOver(false);
             return;
         }
         User yonghu = UserData.getUserData();

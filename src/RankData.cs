@@ -30,7 +30,7 @@ public class RankData {
 
     /// <summary>
     /// Only one request may be in flight. bLoading is cleared only by loadDataOver or
-    /// loadFirendDataOver, so a reply that never arrives blocks every later request. nType 1 asks
+    /// loadFirendDataOver, which also run when the request is dropped before sign-in. nType 1 asks
     /// for the global board and 2 for friends. Any other type, a busy state or an exhausted source
     /// returns false.
     /// </summary>

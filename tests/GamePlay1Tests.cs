@@ -225,6 +225,25 @@ public class GamePlay1Tests
     }
 
     [Fact]
+    public void G6_DoublePressedAgainWhileItRunsOnlyPushesItsEndBack()
+    {
+        using var p = new Play();
+        Begin(p);
+        int hurt = MyActor.singleton.hurt;
+        for (int press = 0; press < 2; press++)
+        {
+            while (!GameUI.singleton.m_DoublePropItem.m_Button.isEnabled) GameUI.singleton.propTimeAdd(); // as kills charge it
+            p.Do("click Double", "frames 60");
+        }
+        Assert.Equal(hurt * 2, MyActor.singleton.hurt);
+        p.Do("frames 230");
+        Assert.Equal(hurt * 2, MyActor.singleton.hurt); // until 10 s from the second press
+        p.Do("frames 20");
+        Assert.Equal(hurt, MyActor.singleton.hurt);
+        AssertNoException(p);
+    }
+
+    [Fact]
     public void G7_FlyAtTargetEndsRound_ResultScreenPaysAndSavesCoinsAndBestTime()
     {
         Vungle.adReady = Advertisement.adReady = false; // no revive offer
@@ -298,6 +317,20 @@ public class GamePlay1Tests
         s = p.Show();
         Assert.Contains("state: playing", s);
         Assert.StartsWith("00 : 03 : ", Label(s, "TimeLabel"));
+        AssertNoException(p);
+    }
+
+    [Fact]
+    public void G9_APauseThePlayerChoseStaysAPauseAcrossASuspend()
+    {
+        using var p = new Play();
+        Begin(p);
+        p.Do("frames 30", "click Pause", "suspend", "return", "frames 30");
+        string s = p.Show();
+        Assert.Contains("PausePanel", s);
+        Assert.Contains("state: paused", s);
+        p.Do("click Resume");
+        Assert.Contains("state: playing", p.Show());
         AssertNoException(p);
     }
 

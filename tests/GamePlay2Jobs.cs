@@ -205,6 +205,17 @@ public class GamePlay2Jobs
     }
 
     [Fact]
+    public void G21_AnEmptyNameKeepsTheCurrentOneAndIsSaved()
+    {
+        using (var p = new Play())
+        {
+            p.Do("frames 80", "tap NameField", "type");
+            Assert.Contains(">player A<", File.ReadAllText(Path.Combine(p.Save, "playerInfo.xml")));
+            Assert.DoesNotContain("has no receiver", p.Log.ToString());
+        }
+    }
+
+    [Fact]
     public void G22_OnlinePlayerCountComesFromTheServer()
     {
         using (var server = new GameServer())

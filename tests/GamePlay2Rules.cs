@@ -50,6 +50,29 @@ public class GamePlay2Rules
     }
 
     [Fact]
+    public void ABoardOpenedBeforeSignInLoadsOnceTheGameHasSignedIn()
+    {
+        var gone = new GameServer();
+        int port = new Uri(gone.Url).Port;
+        gone.Dispose();
+        using (var p = new Play(null, gone))
+        {
+            Facebook.Unity.FB.TestLogIn("fb90", "Ann", new string[0]);
+            p.Do("click Leaderboard", "frames 60", "click FriendsTab", "click FriendsTab");  // a Facebook sign-in, then both boards asked for
+            Assert.Contains("LoadingPanel", G2.Screens(p));
+            using (new GameServer(port))
+            {
+                Assert.True(G2.Until(p, () => p.Log.ToString().Contains("success : EN_NETWORK_REGISTER"), 1500));
+                p.Do("click GlobalTab");
+                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1:")));
+                Assert.DoesNotContain("LoadingPanel", G2.Screens(p));
+                p.Do("click FriendsTab");
+                Assert.True(G2.Until(p, () => G2.Shows(p, "LocalCell_1:")));
+            }
+        }
+    }
+
+    [Fact]
     public void GlobalPagesAreNumberedAcrossPagesAndStopAtTheTenth()
     {
         using (var p = new Play())

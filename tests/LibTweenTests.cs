@@ -185,6 +185,19 @@ public class LibTweenTests
     }
 
     [Fact]
+    public void Caller_InfoFormTakesTimeDelayRateAndCurveFromTheInfo()
+    {
+        Tweener tweener = Driver();
+        int calls = 0;
+        var info = new Caller.Info { time = 1, delay = 0.5f, repeatRate = 0.2f, equations = Equations.Enum.linear };
+        tweener.addTween(new Caller(info).setOnCall(() => calls++));
+        Engine.Step(12); // 0.4 s: in the delay
+        Assert.Equal(0, calls);
+        Engine.Step(38);
+        Assert.Equal(5, calls);
+    }
+
+    [Fact]
     public void L3_LoopingGoAndReturnPairedAndCallbackTweensRun()
     {
         Tweener tweener = Driver();
