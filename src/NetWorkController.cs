@@ -283,10 +283,12 @@ public class NetWorkController : MonoBehaviour
             return;
         }
         // For example, with the budget at 10, eleven failures in a row take it to -1, and sending
-        // waits 20 seconds from that point.
+        // waits 20 seconds from that point; after the wait one try is made before the next pause.
         if (_nLoadTime < 0)
         {
             _fLoadTime = Time.time + 20f;
+            _nLoadTime = 0;
+            return;
         }
         // Sends only the first entry the dictionary enumerates and then stops; a failed entry is
         // therefore usually the one retried.
@@ -331,7 +333,17 @@ public class NetWorkController : MonoBehaviour
                     response.filebtye = loadRequest.wwwTarget.bytes;
                 }
                 Debug.Log("success : "+response.responseID+"   "+response.result);
-                responseCallBack(response);
+                try
+                {
+                    responseCallBack(response);
+                }
+                catch (System.Exception e)
+                {
+                    // A reply its handler cannot read counts as a failed request; it is not sent again.
+                    Debug.LogException(e);
+                    response.result = null;
+                    responseCallBack(response);
+                }
                 httpResponseList.Remove(key);
             }
             else
@@ -488,8 +500,8 @@ public class NetWorkController : MonoBehaviour
             JsonData json = JsonMapper.ToObject(result);
             
             JsonData orderList = json["orderList"];
-            // Only the first order entry is checked; a reply without a matching USER_REG key
-            // leaves registering true, which blocks later Login calls.
+            // Only the first order entry is checked; any reply without a matching USER_REG key
+            // clears registering, so Login can be called again.
             if (orderList.IsArray&&orderList.Count > 0 && orderList[0]["key"].Equals("USER_REG"))
             {
                 JsonData order = orderList[0]["order"];
@@ -506,10 +518,7 @@ public class NetWorkController : MonoBehaviour
                 return;
             }
         }
-        else
-        {
-            registering = false;
-        }
+        registering = false;
     }
     
     /// <summary>
@@ -725,17 +734,13 @@ public class NetWorkController : MonoBehaviour
                     {
                         RankData.loadData(startId+i+1, order[i]["name"].ToString().Replace("=","\\u"), order[i]["score"].ToString(), order[i]["imageurl"].ToString(), order[i]["facebookid"].ToString());
                     }
-                    // An unmatched reply returns without calling loadDataOver, so the caller is
-                    // told neither success nor failure.
                     RankData.loadDataOver(true);
                     return;
                 }
             }
         }		
-        else
-        {
-            RankData.loadDataOver(false);
-        }
+        // A failed or unmatched reply is reported as a failure.
+        RankData.loadDataOver(false);
     }
     
     /// <summary>
@@ -783,10 +788,7 @@ public class NetWorkController : MonoBehaviour
                 }
             }
         }		
-        else
-        {
-            RankData.loadFirendDataOver(false);
-        }
+        RankData.loadFirendDataOver(false);
     }
     
     

@@ -39,6 +39,11 @@ public class OtherSDK : MonoBehaviour
 
     private string tmpBuyOderId;
 
+    void Awake()
+    {
+        _singleton = this;
+    }
+
     public void Init()
     {
         //Facebook初始化

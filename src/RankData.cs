@@ -11,6 +11,8 @@ public class RankData {
 
     public delegate void LoadCallBack(bool bSuccess);
     public static LoadCallBack m_loadCallBack = null;
+    // The friends board's own callback, so a reply for one board never runs the other's.
+    public static LoadCallBack m_loadFirendCallBack = null;
 
 
     private static Dictionary<int, Rank> m_RankData = new Dictionary<int, Rank>();
@@ -123,11 +125,11 @@ public class RankData {
             // of the run.
             bLoadFirendDataOver = true;
         }
-        if (m_loadCallBack != null)
+        if (m_loadFirendCallBack != null)
         {
-            m_loadCallBack(bSuccess);
+            m_loadFirendCallBack(bSuccess);
         }
-        m_loadCallBack = null;
+        m_loadFirendCallBack = null;
         bLoading = false;
         
     }

@@ -79,7 +79,14 @@ public class RankItem : MonoBehaviour
         {
             www = new WWW(url);
             yield return www;
+            // A failed download is neither shown nor cached, so the avatar is asked for again next time.
+            if (www.error != null)
+            {
+                www.Dispose();
+                yield break;
+            }
             _DownLoadtex2D = www.texture;
+            www.Dispose();
             // The file is written as PNG despite its .jpg name; LoadImage reads either format.
             byte[] bytes = _DownLoadtex2D.EncodeToPNG();
             File.WriteAllBytes(GameDataManager.GetUserPath() + "/" + fbid + ".jpg", bytes);

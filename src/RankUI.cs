@@ -131,7 +131,7 @@ public class RankUI : MonoBehaviour
         nSwitchRankType = 2;
         UpdateMineInfo();
 
-        RankData.m_loadCallBack = loadLocalRank;
+        RankData.m_loadFirendCallBack = loadLocalRank;
         if (RankData.loadDataStart(2))
         {
             GameUI.singleton.ShowLoading();

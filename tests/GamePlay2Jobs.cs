@@ -85,6 +85,7 @@ public class GamePlay2Jobs
         using (var server = new GameServer())
         {
             G2.AddPlayers(server, 24, new Uri(avatar).AbsoluteUri);
+            server.Users[7].Image = new Uri(avatar + ".gone").AbsoluteUri;  // fb8's avatar fails to load
             using (var p = new Play(null, server))
             {
                 p.Do("click Leaderboard");
@@ -97,6 +98,7 @@ public class GamePlay2Jobs
                 string cached = Path.Combine(p.Save, "UserHead", "fb7.jpg");
                 Assert.True(G2.Until(p, () => File.Exists(cached), 3000));  // the file is read off the game's thread
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(cached));
+                Assert.False(File.Exists(Path.Combine(p.Save, "UserHead", "fb8.jpg")));
 
                 p.Do("scroll GlobalScrollBar 0.15");
                 Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_40:")));
@@ -256,10 +258,10 @@ public class GamePlay2Jobs
         gone.Dispose();
         using (var p = new Play(null, gone))
         {
-            // Sign-up failures: eleven spend the budget of ten, the twelfth goes out as the pause starts.
-            Assert.Equal(12, G2.Lines(p, "error:Connection refused"));
+            // Sign-up failures: eleven spend the budget of ten, then sending pauses for 20 s.
+            Assert.Equal(11, G2.Lines(p, "error:Connection refused"));
             p.Do("frames 450");
-            Assert.Equal(12, G2.Lines(p, "error:Connection refused"));
+            Assert.Equal(11, G2.Lines(p, "error:Connection refused"));
             using (var back = new GameServer(port))
             {
                 Assert.True(G2.Until(p, () => p.Log.ToString().Contains("success : EN_NETWORK_REGISTER"), 1500));
@@ -300,12 +302,17 @@ public class GamePlay2Jobs
             p.Do("click Start", "click HelpNext", "click HelpNext", "click HelpNext", "click Pause", "click Restart");
             p.Do("click Pause", "click Menu", "click VideoAd", "click VideoAd", "click VideoAd", "click VideoAd");
             p.Do("click Shop", "click UpgradeAttack", "click CoinTab", "click Coins1");
+            AndroidJavaObject.billingAnswer = "1";
+            try { p.Do("click Coins1"); }
+            finally { AndroidJavaObject.billingAnswer = "0"; }
             Assert.Equal(1, G2.Lines(p, "TalkingData OnBegin: 1"));
             Assert.Equal(1, G2.Lines(p, "TalkingData OnFailed: 1, eatshift"));
             Assert.Equal(1, G2.Lines(p, "TalkingData OnBegin: 11"));
             Assert.Equal(4, G2.Lines(p, "TalkingData OnReward: 30, ShowVungle"));
             Assert.Equal(1, G2.Lines(p, "TalkingData OnPurchase: AttackUpdate, 1, 100"));
-            Assert.Equal(1, G2.Lines(p, "USD, 1000, GooglePlay"));  // the coin pack's charge request
+            Assert.Equal(2, G2.Lines(p, "USD, 1000, GooglePlay"));  // the coin packs' charge requests
+            Assert.Contains("TalkingData OnChargeSuccess", p.Log.ToString());
+            Assert.DoesNotContain("oderid maybe error", p.Log.ToString());  // the paid one matches its request
         }
     }
 

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 // The rules the network jobs rest on: the request queue's retry and back-off (NetWorkController)
@@ -9,15 +12,15 @@ using Xunit;
 public class GamePlay2Rules
 {
     [Fact]
-    public void AfterASuccessTheBudgetIsFiveSoALaterOutagePausesAfterSevenTries()
+    public void AfterASuccessTheBudgetIsFiveSoALaterOutagePausesAfterSixTries()
     {
         using (var p = new Play())
         {
             p.Server.Dispose();
             G2.PlayRoundToTheEnd(p);  // the round's best time is uploaded as it ends
-            Assert.True(G2.Until(p, () => G2.Lines(p, "error:Connection refused") == 7, 200));
+            Assert.True(G2.Until(p, () => G2.Lines(p, "error:Connection refused") == 6, 200));
             p.Do("frames 400");
-            Assert.Equal(7, G2.Lines(p, "error:Connection refused"));
+            Assert.Equal(6, G2.Lines(p, "error:Connection refused"));
         }
     }
 
@@ -46,6 +49,67 @@ public class GamePlay2Rules
                 held.ForEach(c => c.Dispose());
                 silent.Stop();
             }
+        }
+    }
+
+    [Fact]
+    public void AReplyTheGameCannotReadIsAFailureAndTheQueueGoesOn()
+    {
+        var gone = new GameServer();
+        int port = new Uri(gone.Url).Port;
+        gone.Dispose();
+        // Answers the sign-up, then the board's first page with a body that is not JSON.
+        var odd = new HttpListener();
+        odd.Prefixes.Add(gone.Url);
+        odd.Start();
+        var answers = new Thread(() =>
+        {
+            foreach (string body in new[] { "{\"userNum\":1,\"orderList\":[{\"key\":\"USER_REG\",\"order\":{\"sid\":\"s1\",\"userid\":\"101\"}}]}", "<html>busy</html>" })
+            {
+                HttpListenerContext c = odd.GetContext();
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                c.Response.Close();
+            }
+            odd.Close();
+        });
+        answers.Start();
+        using (var p = new Play(null, gone))
+        {
+            p.Do("click Leaderboard");
+            Assert.True(G2.Until(p, () => !answers.IsAlive, 300));
+            using (var back = new GameServer(port))
+            {
+                G2.AddPlayers(back, 1);
+                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st | p01 |")));
+                Assert.DoesNotContain("LoadingPanel", G2.Screens(p));
+            }
+        }
+    }
+
+    [Fact]
+    public void EachBoardIsBuiltFromItsOwnReplyWhenTheTabsSwitchWhileOneLoads()
+    {
+        using (var p = new Play())
+        {
+            G2.AddPlayers(p.Server, 3);
+            Facebook.Unity.FB.TestLogIn("fb90", "Ann", new[] { "fb2" });
+            lock (p.Server.Users)  // the server answers nothing while this is held
+            {
+                p.Do("click Leaderboard", "click FriendsTab");  // the Facebook sign-in
+                Assert.True(G2.Until(p, () => NetWorkController.httpResponseList.Values.Any(r => r.responseID == NetWorkController.ENNETWORKTYPE.EN_NETWORK_RANKDATA), 60));
+                p.Do("click FriendsTab");
+            }
+            G2.Settle(p);
+            p.Do("click GlobalTab");
+            Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st | p01 |"), 60));
+            lock (p.Server.Users)
+            {
+                p.Do("click FriendsTab", "click GlobalTab", "scroll GlobalScrollBar 1", "frames 20");
+            }
+            G2.Settle(p);
+            p.Do("click FriendsTab");
+            Assert.True(G2.Until(p, () => G2.Shows(p, "LocalCell_1: 1 st | p02 |"), 60));
         }
     }
 

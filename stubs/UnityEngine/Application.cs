@@ -126,6 +126,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.Out.WriteLine("[Log] " + S(message));
         public static void LogWarning(object message) => Console.Out.WriteLine("[Warning] " + S(message));
         public static void LogError(object message) => Console.Out.WriteLine("[Error] " + S(message));
+        public static void LogException(Exception exception) => Engine.LogEx(exception);
     }
 
     public class TextAsset : Object

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient _http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool _done;
@@ -48,6 +48,9 @@ namespace UnityEngine
             catch (Exception e) { _error = e.GetBaseException().Message; }
             _done = true;
         }
+
+        // Nothing native to release here: the reply is read whole into memory.
+        public void Dispose() { }
 
         public bool isDone => _done;
         public string error => _done ? _error : null;
