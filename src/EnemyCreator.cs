@@ -198,11 +198,11 @@ public class EnemyCreator : MonoBehaviour {
 			i++;
 		}
 		// i counts the timeLevel thresholds the timer has passed. After clamping, maxIndex-1 and
-		// maxIndex are neighbouring entries, which needs at least three entries.
+		// maxIndex are neighbouring entries, which needs at least two entries.
 		maxIndex = i;
 		
 		if(maxIndex <= 0) maxIndex = 1;
-		if(maxIndex >= enemyAttributes.Length-1) maxIndex--;
+		if(maxIndex >= enemyAttributes.Length) maxIndex--;
 		
 		EnemyAttribute minEnemyAttribute = enemyAttributes[maxIndex-1];
 		EnemyAttribute maxEnemyAttribute = enemyAttributes[maxIndex];
@@ -219,7 +219,7 @@ public class EnemyCreator : MonoBehaviour {
 		else if(timer > maxEnemyAttribute.timeLevel)
 			t = 1;
 		else
-			t = (timer - minEnemyAttribute.timeLevel) / maxEnemyAttribute.timeLevel;
+			t = (timer - minEnemyAttribute.timeLevel) / (maxEnemyAttribute.timeLevel - minEnemyAttribute.timeLevel);
 		
 		
 		int hp = (int)Mathf.Lerp((float)minEnemyAttribute.HP, (float)maxEnemyAttribute.HP, t); 

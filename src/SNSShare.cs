@@ -11,6 +11,7 @@ public class SNSShare : MonoBehaviour
     public GameObject photoMaterial;
     public bool mainScreen = false;
     private string photoStr;
+    private Texture2D photoTexture;
     private bool flag = true;
 	private bool isTakePhotoPause = false;
     public bool bIsShowAD = false;
@@ -59,6 +60,12 @@ public class SNSShare : MonoBehaviour
         texture.Apply();
 
         photoMaterial.GetComponent<Renderer>().material.mainTexture = texture;
+        // The previous capture is no longer shown, so its texture is released.
+        if (photoTexture != null)
+        {
+            Destroy(photoTexture);
+        }
+        photoTexture = texture;
 
         byte[] bytes = texture.EncodeToPNG();
         // Time.time in the name gives each capture in a session its own file; captures in the same

@@ -12,11 +12,14 @@ public class Z3Input : MonoBehaviour {
         _mouseBeginPos = touch.position;
         fingerId = touch.fingerId;
         MyActor.singleton.fireBegin();
-        // The renderer is hidden while a finger is down and shown again when it is lifted.
+        // The renderer is hidden while a finger is down and shown again when the aiming finger is lifted.
         this.GetComponent<Renderer>().enabled = false;
     }
 
     private void onTouchUp(Touch touch) {
+        if (fingerId != touch.fingerId) {
+            return;
+        }
         this.GetComponent<Renderer>().enabled = true;
         MyActor.singleton.fireEnd();
     }

@@ -188,6 +188,16 @@ public class GamePlay1Tests
     }
 
     [Fact]
+    public void G5_FliesSpawnedBetweenTheLastTwoTimeLevelsGetSpeedsBetweenTheirs()
+    {
+        using var p = new Play();
+        Begin(p);
+        MyActor.singleton.timer = 180; // halfway from the level at 120 s (speed 6) to the last, at 240 s (speed 7)
+        for (int f = 0; EnemyCreator.singleton.enemyRoot.childCount == 0 && f < 60; f++) p.Do("frames 1");
+        Assert.Equal(6 + (MyActor.singleton.timer - 120) / 120, EnemyCreator.singleton.enemyRoot.GetComponentInChildren<Z3Actor>().maxVel, 2);
+    }
+
+    [Fact]
     public void G6_KillsChargeDoubleAndStar_DoubleDoublesDamageFor10s_StarKillsAll()
     {
         using var shop = new Play();
