@@ -445,7 +445,7 @@ public class Equations
         var p = d * 0.3f;
         float s;
         float a = 0;
-        if( a < Mathf.Abs( c ) )
+        if( a <= Mathf.Abs( c ) )
         {
             a = c;
             s = p / 4;
@@ -469,7 +469,7 @@ public class Equations
         var p = d * 0.3f;
         float s;
         float a = 0;
-        if( a < Mathf.Abs( c ) )
+        if( a <= Mathf.Abs( c ) )
         {
             a = c;
             s = p / 4;
@@ -493,7 +493,7 @@ public class Equations
         var p = d * (.3f * 1.5f);
         float s;
         float a = 0;
-        if( a < Mathf.Abs( c ) )
+        if( a <= Mathf.Abs( c ) )
         {
             a = c;
             s = p / 4;

@@ -248,10 +248,10 @@ public class GOUtil
 	/// </summary>
 	public static bool dispatchMessageToParents(Transform self, string fun, params object[] values)
 	{
-		// Returns false at the root and whenever a parent's handler returns false.
+		// Returns true at the root, and false as soon as a parent's handler returns false.
 		if (self.parent == null)
 		{
-			return false;
+			return true;
 		}
 		if (!dispatchMessage(self.parent, fun, values))
 		{
@@ -262,8 +262,7 @@ public class GOUtil
 
 	public static bool dispatchMessageToParents(MonoBehaviour self, string fun, params object[] values)
 	{
-		// Starts at the parent, so the first object messaged is the grandparent.
-		return dispatchMessageToParents(self.transform.parent, fun, values);
+		return dispatchMessageToParents(self.transform, fun, values);
 	}
 
 

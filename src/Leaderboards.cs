@@ -140,7 +140,7 @@ public class Leaderboards : MonoBehaviour {
                 return null;
             }
             else {
-                return scoreInfos[scoreInfos.Count - 1];
+                return scoreInfos[0];
             }
         }
     }

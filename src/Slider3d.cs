@@ -159,14 +159,14 @@ public class Slider3d : MonoBehaviour {
 	/// value 1 at 0.875 of the top-to-bottom span.
 	/// </summary>
 	public void updataMiddlePos(){
-		if(middle==null)
+		if(middle==null || top==null || bottom==null)
 			return;
 		
 		float v = _sliderValue - 0.5f;
 		v *= middleMoveRange;
 		v += 0.5f;
 		
-		// Needs both top and bottom once middle exists.
+		// The knob is placed only when both top and bottom exist.
 		middle.transform.position = Vector3.Lerp(top.transform.position,bottom.transform.position,v);
 	}
 	

@@ -91,6 +91,7 @@ public class TextField : MonoBehaviour {
 						}else{
 							throw new System.Exception("UIManager.singleton.focusField != this");
 						}
+						break;
 					}
 				}
 			}

@@ -61,6 +61,10 @@ public class TweenMaterial : MonoBehaviour
         {
             currIndex = 0;
         }
+        if (currIndex >= tweenInfos.Length)
+        {
+            return;
+        }
 
 
         Info info = tweenInfos[currIndex];

@@ -91,6 +91,10 @@ public class TweenTransform2 : MonoBehaviour
         {
             currIndex = 0;
         }
+        if (currIndex >= tweenInfos.Length)
+        {
+            return;
+        }
 
 
         Info info = tweenInfos[currIndex];

@@ -3,6 +3,7 @@ using UnityEngine;
 public class TweenerBehaviour : MonoBehaviour {
     static Tweener _singleton;
     public static Tweener singleton { get { return _singleton; } }
+    Tweener _own;
 
     /// <summary>
     /// A second instance throws, so only one may exist while the static is set.
@@ -11,7 +12,11 @@ public class TweenerBehaviour : MonoBehaviour {
         if (_singleton != null)
             throw new System.Exception();
 
-        _singleton = new Tweener();
+        _singleton = _own = new Tweener();
+    }
+    void OnDestroy() {
+        if (_singleton == _own)
+            _singleton = null;
     }
 	void Update () {
         _singleton.update(Time.deltaTime);

@@ -37,8 +37,8 @@ public class UIManager : MonoBehaviour
 	float _lastTime;
 
 	/// <summary>
-	/// Only one UIManager may register, and a second Awake throws. The camera falls back to this
-	/// object's, then Camera.main.
+	/// Only one UIManager may register at a time, and a second Awake throws. The camera falls back
+	/// to this object's, then Camera.main.
 	/// </summary>
 	void Awake()
 	{
@@ -54,6 +54,7 @@ public class UIManager : MonoBehaviour
 
 		}
 		_tweener=new Tweener();
+		_lastTime=Time.realtimeSinceStartup;
 
 		if (UICamera==null)
 		{
@@ -75,11 +76,19 @@ public class UIManager : MonoBehaviour
 	{
 		inputString();
 
-		// Real time ignores Time.timeScale, so tweens keep running while paused. _lastTime starts
-		// at zero, so the first dt spans all time since startup.
+		// Real time ignores Time.timeScale, so tweens keep running while paused.
 		float dt=Time.realtimeSinceStartup-_lastTime;
 		_lastTime=Time.realtimeSinceStartup;
 		_tweener.update(dt);
+	}
+
+	void OnDestroy()
+	{
+		if (_singleton==this)
+		{
+			_singleton=null;
+			_tweener=null;
+		}
 	}
 
 	void inputString()

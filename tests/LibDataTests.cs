@@ -55,6 +55,16 @@ public class LibDataTests
     }
 
     [Fact]
+    public void Leaderboards_HighLeaderIsTheBestScore()
+    {
+        Fresh();
+        Leaderboards board = Board(24);
+        board.addLeaderboard(new ScoreInfo(300, "3.00"));
+        board.addLeaderboard(new ScoreInfo(900, "9.00"));
+        Assert.Equal(900, board.highLeader.score);
+    }
+
+    [Fact]
     public void Leaderboards_FullBoardDropsLowerScoresReplacesTheLowestAndTrimsOnRead()
     {
         string dir = Fresh();

@@ -15,7 +15,7 @@ static class Lib
         go.AddComponent<AudioSource>();
         go.AddComponent<TouchInput>();
         go.AddComponent<UIManager>();
-        Engine.Step(); // UIManager's first frame measures time since startup
+        Engine.Step(); // one frame, so every Start has run
         return cam;
     }
 

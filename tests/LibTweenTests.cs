@@ -90,6 +90,13 @@ public class LibTweenTests
     }
 
     [Fact]
+    public void Equations_ElasticCurvesWithNoChangeStayAtB()
+    {
+        foreach (Equations.Function f in new Equations.Function[] { Equations.inElastic, Equations.outElastic, Equations.inOutElastic })
+            Assert.Equal(10f, f(0.5f, 10, 0, 2));
+    }
+
+    [Fact]
     public void L2_TweenerKeepsOneTweenPerKeyAndReplacesIt()
     {
         Tweener tweener = Driver();
@@ -246,6 +253,17 @@ public class LibTweenTests
     }
 
     [Fact]
+    public void TweenerBehaviour_ASceneLoadedAgainGetsItsOwnTweener()
+    {
+        Tweener first = Driver();
+        GameObject.Destroy(GameObject.Find("tweener"));
+        Engine.Step();
+        new GameObject("tweener").AddComponent<TweenerBehaviour>();
+        Assert.NotNull(TweenerBehaviour.singleton);
+        Assert.NotSame(first, TweenerBehaviour.singleton);
+    }
+
+    [Fact]
     public void L5_TweenChainOnAComponentStartsOnTouch()
     {
         Lib.Scene();
@@ -272,6 +290,32 @@ public class LibTweenTests
         Assert.Equal(0f, door.transform.localPosition.x);
         Engine.Step(20);
         Assert.Equal(new Vector3(2, 1, 10), door.transform.localPosition);
+    }
+
+    [Fact]
+    public void TweenChains_WithoutReplayAPlayedChainIgnoresTheNextTrigger()
+    {
+        Lib.Scene();
+        var log = World.CaptureLog();
+        GameObject door = Lib.Spawn(() =>
+        {
+            GameObject go = Lib.Box("door", new Vector3(0, 0, 10));
+            var chain = go.AddComponent<TweenTransform2>();
+            chain.triggerEvent = TweenTransform2.TriggerEvent.onTouchDown;
+            chain.replayEnable = false;
+            chain.vectors = new List<Vector3> { new Vector3(0, 1, 10) };
+            chain.tweenInfos = new[] { new TweenTransform2.Info { time = 0.1f, toIndex = 0 } };
+            var tm = go.AddComponent<TweenMaterial>();
+            tm.triggerEvent = TweenTransform2.TriggerEvent.onTouchDown;
+            tm.replayEnable = false;
+            tm.colors = new[] { new Color(1, 0, 0, 1) };
+            tm.tweenInfos = new[] { new TweenMaterial.Info { time = 0.1f, toIndex = 0 } };
+            return go;
+        });
+        Lib.Tap(door.transform.position);
+        Engine.Step(5);
+        Lib.Tap(door.transform.position);
+        Assert.DoesNotContain("[Exception]", log.ToString());
     }
 
     [Fact]

@@ -168,6 +168,18 @@ public class LibWidgetTests
         Assert.Same(ball.GetComponent<Collider>(), probe.arg);
     }
 
+    [Fact]
+    public void GOUtil_DispatchToParentsStartsAtTheParentAndReportsSuccess()
+    {
+        World.Fresh();
+        LibProbe root = Probe();
+        LibProbe child = Lib.Child("child", root.transform).AddComponent<LibProbe>();
+        Assert.True(GOUtil.dispatchMessageToParents(child, "onClick", "hi"));
+        Assert.Equal(new[] { "onClick" }, root.calls);
+        Assert.Empty(child.calls);
+        Assert.True(GOUtil.dispatchMessageToParents(root, "onClick", "hi"));
+    }
+
     static GameObject RowPrefab()
     {
         return Lib.Asset(() =>
@@ -631,6 +643,19 @@ public class LibWidgetTests
         Assert.Equal("Yes", probe.arg);
         Engine.Step(20);
         Assert.True(msg == null); // slid away and destroyed
+    }
+
+    [Fact]
+    public void UIManager_ASceneLoadedAgainRegistersItsOwnManager()
+    {
+        Camera cam = Lib.Scene();
+        GameObject.Destroy(cam.gameObject);
+        Engine.Step();
+        GameObject go = new GameObject("camera");
+        Camera again = go.AddComponent<Camera>();
+        UIManager ui = go.AddComponent<UIManager>();
+        Assert.Same(ui, UIManager.singleton);
+        Assert.Same(again, ui.UICamera);
     }
 
     [Fact]
