@@ -126,8 +126,9 @@ public class NetWorkController : MonoBehaviour
 	/// </summary>
 	private Dictionary<string, LoadRequest> loadDict = new Dictionary<string, GameNet.LoadRequest>();//存储线程字典
     /// <summary>
-    /// Pending and in-flight requests keyed by typeID string; an entry is removed only after a
-    /// successful reply, so a failed request stays here and is sent again by CheckQueue.
+    /// Pending and in-flight requests keyed by typeID string; an entry is removed after a reply,
+    /// while a failed request stays here and is sent again by CheckQueue, except a leaderboard
+    /// request, which its board asks for again itself.
     /// </summary>
     public static Dictionary<string, HttpResponseType> httpResponseList = new Dictionary<string, HttpResponseType>();//存储响应字典
    
@@ -306,8 +307,8 @@ public class NetWorkController : MonoBehaviour
     /// <param name="success"></param>
     private void responseResult(LoadRequest loadRequest, bool success ,string key)
     {
-        // Looks the reply up by key, so the key must still be in httpResponseList; only a success
-        // removes it, after the callback has run.
+        // Looks the reply up by key, so the key must still be in httpResponseList; a success
+        // removes it after the callback has run.
         if (httpResponseList.Count > 0)
         {
             HttpResponseType response = httpResponseList[key];
@@ -739,7 +740,9 @@ public class NetWorkController : MonoBehaviour
                 }
             }
         }		
-        // A failed or unmatched reply is reported as a failure.
+        // A failed or unmatched reply is reported as a failure. The board asks for the page again
+        // itself, so the failed request is not left queued to be sent again as well.
+        httpResponseList.Remove(request.typeID.ToString());
         RankData.loadDataOver(false);
     }
     
@@ -788,6 +791,7 @@ public class NetWorkController : MonoBehaviour
                 }
             }
         }		
+        httpResponseList.Remove(request.typeID.ToString());
         RankData.loadFirendDataOver(false);
     }
     

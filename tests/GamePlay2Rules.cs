@@ -114,6 +114,27 @@ public class GamePlay2Rules
     }
 
     [Fact]
+    public void APageThatFailedIsAskedForAgainOnlyByTheBoard()
+    {
+        using (var p = new Play())
+        {
+            int port = new Uri(p.Server.Url).Port;
+            p.Server.Dispose();
+            p.Do("click Leaderboard");
+            Assert.True(G2.Until(p, () => G2.Lines(p, "error:Connection refused") > 0, 300));  // the first page fails
+            p.Do("frames 30");  // the board asks for it again
+            using (var back = new GameServer(port))
+            {
+                G2.AddPlayers(back, 3);
+                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st | p01 |"), 1500));
+                G2.Settle(p);
+                p.Do("scroll GlobalScrollBar 0.15");
+                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_21: 21 st |  |")));
+            }
+        }
+    }
+
+    [Fact]
     public void ABoardOpenedBeforeSignInLoadsOnceTheGameHasSignedIn()
     {
         var gone = new GameServer();
