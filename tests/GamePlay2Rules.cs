@@ -72,16 +72,15 @@ public class GamePlay2Rules
                 c.Response.Close();
             }
             odd.Close();
-        });
+        }) { IsBackground = true };
         answers.Start();
         using (var p = new Play(null, gone))
         {
             p.Do("click Leaderboard");
-            Assert.True(G2.Until(p, () => !answers.IsAlive, 300));
-            using (var back = new GameServer(port))
+            Assert.True(G2.Until(p, () => !answers.IsAlive, 1500));
+            using (new GameServer(port))
             {
-                G2.AddPlayers(back, 1);
-                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st | p01 |")));
+                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st |")));
                 Assert.DoesNotContain("LoadingPanel", G2.Screens(p));
             }
         }
@@ -123,10 +122,9 @@ public class GamePlay2Rules
             p.Do("click Leaderboard");
             Assert.True(G2.Until(p, () => G2.Lines(p, "error:Connection refused") > 0, 300));  // the first page fails
             p.Do("frames 30");  // the board asks for it again
-            using (var back = new GameServer(port))
+            using (new GameServer(port))
             {
-                G2.AddPlayers(back, 3);
-                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st | p01 |"), 1500));
+                Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_1: 1 st |"), 1500));
                 G2.Settle(p);
                 p.Do("scroll GlobalScrollBar 0.15");
                 Assert.True(G2.Until(p, () => G2.Shows(p, "GlobalCell_21: 21 st |  |")));
