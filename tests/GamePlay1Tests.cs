@@ -69,7 +69,7 @@ public class GamePlay1Tests
     }
 
     // A coin pack paid for: the billing bridge answers paid for this purchase only.
-    static void PaidPack(Play p, string pack)
+    internal static void PaidPack(Play p, string pack)
     {
         AndroidJavaObject.billingAnswer = "1";
         try { p.Do("click CoinTab", "click " + pack, "click PropTab"); }

@@ -39,6 +39,15 @@ static class G2
         return coins;
     }
 
+    // A server that has stopped: its address refuses connections until a new GameServer takes the port.
+    public static GameServer Gone(out int port)
+    {
+        var gone = new GameServer();
+        port = new Uri(gone.Url).Port;
+        gone.Dispose();
+        return gone;
+    }
+
     public static void AddPlayers(GameServer server, int n, string image = "")
     {
         lock (server.Users)
@@ -253,9 +262,7 @@ public class GamePlay2Jobs
     [Fact]
     public void G24_RequestsToAMissingServerAreRetriedThenPausedAndSentWhenItIsBack()
     {
-        var gone = new GameServer();
-        int port = new Uri(gone.Url).Port;
-        gone.Dispose();
+        var gone = G2.Gone(out int port);
         using (var p = new Play(null, gone))
         {
             // Sign-up failures: eleven spend the budget of ten, then sending pauses for 20 s.
@@ -302,9 +309,7 @@ public class GamePlay2Jobs
             p.Do("click Start", "click HelpNext", "click HelpNext", "click HelpNext", "click Pause", "click Restart");
             p.Do("click Pause", "click Menu", "click VideoAd", "click VideoAd", "click VideoAd", "click VideoAd");
             p.Do("click Shop", "click UpgradeAttack", "click CoinTab", "click Coins1");
-            AndroidJavaObject.billingAnswer = "1";
-            try { p.Do("click Coins1"); }
-            finally { AndroidJavaObject.billingAnswer = "0"; }
+            GamePlay1Tests.PaidPack(p, "Coins1");
             Assert.Equal(1, G2.Lines(p, "TalkingData OnBegin: 1"));
             Assert.Equal(1, G2.Lines(p, "TalkingData OnFailed: 1, eatshift"));
             Assert.Equal(1, G2.Lines(p, "TalkingData OnBegin: 11"));

@@ -55,9 +55,7 @@ public class GamePlay2Rules
     [Fact]
     public void AReplyTheGameCannotReadIsAFailureAndTheQueueGoesOn()
     {
-        var gone = new GameServer();
-        int port = new Uri(gone.Url).Port;
-        gone.Dispose();
+        var gone = G2.Gone(out int port);
         // Answers the sign-up, then the board's first page with a body that is not JSON.
         var odd = new HttpListener();
         odd.Prefixes.Add(gone.Url);
@@ -135,9 +133,7 @@ public class GamePlay2Rules
     [Fact]
     public void ABoardOpenedBeforeSignInLoadsOnceTheGameHasSignedIn()
     {
-        var gone = new GameServer();
-        int port = new Uri(gone.Url).Port;
-        gone.Dispose();
+        var gone = G2.Gone(out int port);
         using (var p = new Play(null, gone))
         {
             Facebook.Unity.FB.TestLogIn("fb90", "Ann", new string[0]);
