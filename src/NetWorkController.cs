@@ -156,7 +156,7 @@ public class NetWorkController : MonoBehaviour
     /// Error budget: each failure or timeout lowers it by one and each success resets it to 5;
     /// below zero, CheckQueue pauses sending for 20 seconds.
     /// </summary>
-    private int _nLoadTime = 10;//最大发送时间
+    private int _nErrorBudget = 10;//最大发送时间
     private bool m_bActive = false;//是否正在请求，请求时不可以重新请求
     private string m_Permission = "-1";//服务器给的权限信息
     
@@ -250,7 +250,7 @@ public class NetWorkController : MonoBehaviour
                 }
                 string key = pair.Key;
                 loadDict.Remove(key);
-                _nLoadTime--;
+                _nErrorBudget--;
 
                 //默认加载失败
                 responseResult(null, false ,key);
@@ -262,7 +262,7 @@ public class NetWorkController : MonoBehaviour
                 string key = pair.Key;
                 loadDict.Remove(key);
                 responseResult(loadRequest, true ,key);
-                _nLoadTime = 5;
+                _nErrorBudget = 5;
                 break;
             }	
         }
@@ -285,10 +285,10 @@ public class NetWorkController : MonoBehaviour
         }
         // For example, with the budget at 10, eleven failures in a row take it to -1, and sending
         // waits 20 seconds from that point; after the wait one try is made before the next pause.
-        if (_nLoadTime < 0)
+        if (_nErrorBudget < 0)
         {
             _fLoadTime = Time.time + 20f;
-            _nLoadTime = 0;
+            _nErrorBudget = 0;
             return;
         }
         // Sends only the first entry the dictionary enumerates and then stops; a failed entry is
