@@ -922,10 +922,9 @@ public class NetWorkController : MonoBehaviour
                 string upstate = order["succ"].ToString();
                 if(upstate.Equals("true")||upstate.Equals("True"))
                 {
-                    string nRank = order["descr"].ToString();
                     // descr is parsed as an integer and 1 is added before storing, for example "0"
                     // becomes "1"; text that is not a number throws here.
-                    UserData.getUserData().setRankNum(int.Parse(nRank) + 1 + "");
+                    UserData.getUserData().setRankNum(int.Parse(order["descr"].ToString()) + 1 + "");
                     return ;
                 }
             }
@@ -968,8 +967,7 @@ public class NetWorkController : MonoBehaviour
                 string upstate = order["succ"].ToString();
                 if (upstate.Equals("true") || upstate.Equals("True"))
                 {
-                    string Hidden = order["descr"].ToString();
-                    UserData.getUserData().setHiddenControl(Hidden);
+                    UserData.getUserData().setHiddenControl(order["descr"].ToString());
                     return;
                 }
             }
