@@ -18,11 +18,11 @@ public class TopPeople : MonoBehaviour {
         // Polls every second until an online count is known, then refreshes every 60 seconds.
         if (mUpdateTime < Time.time)
         {
-            string nOnlinecount = UserData.getUserData().getOnLineCount();
-            if (!string.IsNullOrEmpty(nOnlinecount))
+            string onlineCount = UserData.getUserData().getOnLineCount();
+            if (!string.IsNullOrEmpty(onlineCount))
             {
                 mUpdateTime = Time.time + mUpdateAddTime;
-                m_Label.text = "Current online " + nOnlinecount + " people";
+                m_Label.text = "Current online " + onlineCount + " people";
             }
             else
             {
