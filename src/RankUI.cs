@@ -34,14 +34,14 @@ public class RankUI : MonoBehaviour
     void OnEnable()
     {
         // Score is parsed as an integer and throws if the stored string is not numeric.
-        int nData = int.Parse(UserData.getUserData().getScore());
-        if (nData == 0)
+        int nScore = int.Parse(UserData.getUserData().getScore());
+        if (nScore == 0)
         {
             m_MineScoreLabel.text = "00:00:00";
         }
         else
         {
-            m_MineScoreLabel.text = MyActor.getTimerStr(nData * 0.00001f);
+            m_MineScoreLabel.text = MyActor.getTimerStr(nScore * 0.00001f);
         }
 
         // Delays the first global page check by a second after opening.
@@ -57,14 +57,14 @@ public class RankUI : MonoBehaviour
         {
             m_FBLoginObj.SetActive(false);
             m_RankLabelObj.SetActive(true);
-            string str = UserData.getUserData().getRankNum();
-            if (string.IsNullOrEmpty(str))
+            string rankNum = UserData.getUserData().getRankNum();
+            if (string.IsNullOrEmpty(rankNum))
             {
                 m_RankLabel.text = "NONE";
             }
             else
             {
-                m_RankLabel.text = str;
+                m_RankLabel.text = rankNum;
             }            
         }
         else
