@@ -175,7 +175,7 @@ public class RankUI : MonoBehaviour
         // Builds only the newest page; for example, page 2 of size 20 creates ranks 21 to 40.
         for (int i = (RankData.loadRankPage - 1) * RankData.loadPageSize; i < RankData.loadRankPage * RankData.loadPageSize; ++i)
         {
-            GameObject cell = Instantiate(m_CellObj) as GameObject;
+            GameObject cell = Instantiate(m_CellObj);
             cell.transform.parent = m_GlobalGrid.transform;
             cell.name = "GlobalCell_" + (i + 1);
             UIWidget wid=cell.GetComponent<UIWidget>();
@@ -230,7 +230,7 @@ public class RankUI : MonoBehaviour
         // Each successful load appends more cells and does not clear earlier ones.
         for (int i = 0; i < RankData.getFirendRankDataCount; ++i)
         {
-            GameObject cell = Instantiate(m_CellObj) as GameObject;
+            GameObject cell = Instantiate(m_CellObj);
             cell.transform.parent = m_LocalGrid.transform;
             cell.name = "LocalCell_" + (i + 1);
             UIWidget wid = cell.GetComponent<UIWidget>();
@@ -247,7 +247,7 @@ public class RankUI : MonoBehaviour
         }
 
         // An extra "add" cell always goes after the friend entries.
-        GameObject localCell = Instantiate(m_CellAddLocalObj) as GameObject;
+        GameObject localCell = Instantiate(m_CellAddLocalObj);
         localCell.transform.parent = m_LocalGrid.transform;
         localCell.name = "LocalCell_add";
         UIWidget wid2 = localCell.GetComponent<UIWidget>();
