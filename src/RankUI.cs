@@ -171,7 +171,7 @@ public class RankUI : MonoBehaviour
             return;
         }
 
-        Vector3 vec = Vector3.one;
+        Vector3 scale = Vector3.one;
         // Builds only the newest page; for example, page 2 of size 20 creates ranks 21 to 40.
         for (int i = (RankData.loadRankPage - 1) * RankData.loadPageSize; i < RankData.loadRankPage * RankData.loadPageSize; ++i)
         {
@@ -183,7 +183,7 @@ public class RankUI : MonoBehaviour
             wid.height = m_CellWidget.height;
             // Cells continue below the previous page by accumulating the offset across calls.
             cell.transform.localPosition = GlobalSetVec;
-            cell.transform.localScale = vec;
+            cell.transform.localScale = scale;
             GlobalSetVec.y -= m_CellWidget.height + 10;
             RankItem ri = cell.GetComponent<RankItem>();
             if (ri != null)
@@ -226,7 +226,7 @@ public class RankUI : MonoBehaviour
         if (!bSuccess)
             return;
 
-        Vector3 vec = Vector3.one;
+        Vector3 scale = Vector3.one;
         // Each successful load appends more cells and does not clear earlier ones.
         for (int i = 0; i < RankData.getFirendRankDataCount; ++i)
         {
@@ -237,7 +237,7 @@ public class RankUI : MonoBehaviour
             wid.width = m_CellWidget.width;
             wid.height = m_CellWidget.height;
             cell.transform.localPosition = LocalSetVec;
-            cell.transform.localScale = vec;
+            cell.transform.localScale = scale;
             LocalSetVec.y -= m_CellWidget.height + 10;
             RankItem ri = cell.GetComponent<RankItem>();
             if (ri != null)
@@ -254,7 +254,7 @@ public class RankUI : MonoBehaviour
         wid2.width = m_CellWidget.width;
         wid2.height = m_CellWidget.height;
         localCell.transform.localPosition = LocalSetVec;
-        localCell.transform.localScale = vec;
+        localCell.transform.localScale = scale;
 
         m_LocalGrid.Reposition();
     }
