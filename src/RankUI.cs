@@ -9,7 +9,7 @@ public class RankUI : MonoBehaviour
 	public GameObject[] m_LocalScroolObjs;
 
     [SerializeField]
-    private RankItem[] m_RankItems = new RankItem[200];
+    private RankItem[] m_RankItems = new RankItem[RankData.maxRankNum];
 
     public UILabel m_MineScoreLabel;
 
