@@ -105,7 +105,7 @@ public class GameUI : MonoBehaviour
         if (scoreInfo != null)
         {
             _tmpScoreInfo = null;
-            bool reachNewHighScore = UserData.addMoneyByPlay(scoreInfo.money);
+            bool moneyAdded = UserData.addMoneyByPlay(scoreInfo.money);
             GameDataManager.SaveDataThread();
             OtherSDK.singleton.TDGAGiveSomething(scoreInfo.money, "PlayGame");
         }
