@@ -438,11 +438,11 @@ public class GameUI : MonoBehaviour
     {
         m_DoublePropItem.useProp();
         // Using it again while active only pushes the end time back.
-        if (m_fStartTime == -1)
+        if (m_fDoubleEndTime == -1)
         {
             MyActor.singleton.hurt = MyActor.singleton.hurt * 2;
         }
-        m_fStartTime = Time.time + m_DoublePropTime;
+        m_fDoubleEndTime = Time.time + m_DoublePropTime;
         m_fireMaterial.mainTexture = m_fireDoubleTex;
     }
     private void DoubleFireOver()
@@ -718,14 +718,14 @@ public class GameUI : MonoBehaviour
         savePlayerInfo();
     }
 
-    private float m_fStartTime = -1;
+    private float m_fDoubleEndTime = -1;
     void Update()
     {
         // -1 means no double power-up is running; the effect ends on the first frame after its end
         // time.
-        if (m_fStartTime != -1 && m_fStartTime < Time.time)
+        if (m_fDoubleEndTime != -1 && m_fDoubleEndTime < Time.time)
         {
-            m_fStartTime = -1;
+            m_fDoubleEndTime = -1;
             DoubleFireOver();
         }
     }
