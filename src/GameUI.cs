@@ -77,7 +77,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private ScoreInfo _tmpScoreInfo = null;
+    private ScoreInfo _pendingScoreInfo = null;
     public void showGameOver(ScoreInfo scoreInfo)
     {
         // Mode 2 means the game is already paused by showGameADOver; the mode is set back to 1
@@ -104,7 +104,7 @@ public class GameUI : MonoBehaviour
         // stored run, and that field is cleared here so the same run cannot pay out twice.
         if (scoreInfo != null)
         {
-            _tmpScoreInfo = null;
+            _pendingScoreInfo = null;
             bool moneyAdded = UserData.addMoneyByPlay(scoreInfo.money);
             GameDataManager.SaveDataThread();
             OtherSDK.singleton.TDGAGiveSomething(scoreInfo.money, "PlayGame");
@@ -127,7 +127,7 @@ public class GameUI : MonoBehaviour
     /// </summary>
     public void showGameADOver(ScoreInfo scoreInfo)
     {
-        _tmpScoreInfo = scoreInfo;
+        _pendingScoreInfo = scoreInfo;
         App.singleton.pause();
         GOUtil.visible(startPanelObj, false);
         GOUtil.visible(gamePanelObj, false);
@@ -525,7 +525,7 @@ public class GameUI : MonoBehaviour
 
     private void CloseADGameOver()
     {
-        showGameOver(_tmpScoreInfo);
+        showGameOver(_pendingScoreInfo);
     }
 
     private void OnURLItem()
