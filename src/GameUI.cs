@@ -660,13 +660,13 @@ public class GameUI : MonoBehaviour
         try
         {
             XmlSerializer serializer = new XmlSerializer(typeof(object[]));
-            object[] list = (object[])serializer.Deserialize(stream);
-            playerName = (string)list[0];
+            object[] playerInfo = (object[])serializer.Deserialize(stream);
+            playerName = (string)playerInfo[0];
             // Older files may hold only the name; a second entry is read as the audio flag and
             // applied to the music slider.
-            if (list.Length >  1)
+            if (playerInfo.Length >  1)
             {
-                bool audioEnable = (bool)list[1];
+                bool audioEnable = (bool)playerInfo[1];
                 NSlideButton b = GameObject.Find("MusicBg").GetComponent<NSlideButton>();
                 b.isSelect = audioEnable;
                 OnAudioEnable(b);
@@ -700,8 +700,8 @@ public class GameUI : MonoBehaviour
         try
         {
             XmlSerializer serializer = new XmlSerializer(typeof(object[]));
-            object[] obj = new object[] {  playerName };
-            serializer.Serialize(stream, obj);
+            object[] playerInfo = new object[] {  playerName };
+            serializer.Serialize(stream, playerInfo);
         }
         catch (SerializationException e)
         {
