@@ -228,8 +228,8 @@ public class OtherSDK : MonoBehaviour
         }
         else if (!string.IsNullOrEmpty(result.RawResult))
         {
-            JsonData testResult = JsonMapper.ToObject(result.RawResult);
-            UserData.getUserData().setName(testResult["name"].ToString());
+            JsonData json = JsonMapper.ToObject(result.RawResult);
+            UserData.getUserData().setName(json["name"].ToString());
 
             NetWorkController.singleton.sendNetMessage(NetWorkController.ENNETWORKTYPE.EN_NETWORK_UPDATEUSER);
             GameDataManager.SaveDataThread();
@@ -275,8 +275,8 @@ public class OtherSDK : MonoBehaviour
         {
             Debug.Log("Success " + result.RawResult);
             string firendStr = string.Empty;
-            JsonData testResult = JsonMapper.ToObject(result.RawResult);
-            JsonData firends = testResult["data"];
+            JsonData json = JsonMapper.ToObject(result.RawResult);
+            JsonData firends = json["data"];
             if(firends.IsArray && firends.Count > 0)
             {
                 firendStr += "{fid:'" + UserData.getUserData().getFBID() + "'}";
