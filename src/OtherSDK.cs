@@ -309,15 +309,15 @@ public class OtherSDK : MonoBehaviour
     {
         String Name = PlayerPrefs.GetString("PlayerName", "NameDefault");
         int Gen = PlayerPrefs.GetInt("Gender", 0);
-        Gender tmpGen;
-        if (Gen == 1) tmpGen = Gender.MALE;
-        else if (Gen == 2) tmpGen = Gender.FEMALE;
-        else tmpGen = Gender.UNKNOW;
+        Gender gender;
+        if (Gen == 1) gender = Gender.MALE;
+        else if (Gen == 2) gender = Gender.FEMALE;
+        else gender = Gender.UNKNOW;
         int nAge = PlayerPrefs.GetInt("Age", 0);
 
         _TDGAAccount.SetAccountType(AccountType.ANONYMOUS);
         _TDGAAccount.SetAccountName(Name);
-        _TDGAAccount.SetGender(tmpGen);
+        _TDGAAccount.SetGender(gender);
         _TDGAAccount.SetAge(nAge);
         _TDGAAccount.SetGameServer("Server001");
     }
