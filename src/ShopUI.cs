@@ -225,23 +225,23 @@ public class ShopUI : MonoBehaviour
 			GameDataManager.SaveDataThread();
             updateUIView();
 
-            bool bCheck = false;
+            bool bMaxLevel = false;
             if (nBuyCode == 1)
             {
                 // Compared as strings against propMaxLevel, so "Level Max" appears right after the
                 // upgrade that reaches the cap. Skin purchases never show it.
-                bCheck = UserData.getUserData().getAttack().Equals(UserData.propMaxLevel);
+                bMaxLevel = UserData.getUserData().getAttack().Equals(UserData.propMaxLevel);
             }
             else if (nBuyCode == 2)
             {
-                bCheck = UserData.getUserData().getDouble().Equals(UserData.propMaxLevel);
+                bMaxLevel = UserData.getUserData().getDouble().Equals(UserData.propMaxLevel);
             }
             else if (nBuyCode == 3)
             {
-                bCheck = UserData.getUserData().getStar().Equals(UserData.propMaxLevel);
+                bMaxLevel = UserData.getUserData().getStar().Equals(UserData.propMaxLevel);
             }
 
-            if (bCheck)
+            if (bMaxLevel)
             {
                 DialogUI.singleton.showDialog("Level Max", 2);
             }
