@@ -33,23 +33,23 @@ public class ShopUI : MonoBehaviour
 
     void updateUIView()
     {
-        User tmpUser = UserData.getUserData();
-        m_MineMoneyLabel.text = tmpUser.getMoney();
-        m_PropAttackLabel.text = tmpUser.getAttack();
-        m_PropDoubleLabel.text = tmpUser.getDouble();
-        m_PropStarLabel.text = tmpUser.getStar();
+        User user = UserData.getUserData();
+        m_MineMoneyLabel.text = user.getMoney();
+        m_PropAttackLabel.text = user.getAttack();
+        m_PropDoubleLabel.text = user.getDouble();
+        m_PropStarLabel.text = user.getStar();
 
         // Levels are stored as strings. int.Parse throws if a level is empty or not numeric.
-        int nATKNum = PropData.AttackNeedMoney(int.Parse(tmpUser.getAttack()));
-        int nDBLNum = PropData.DoubleNeedMoney(int.Parse(tmpUser.getDouble()));
-        int nSTANum = PropData.StarNeedMoney(int.Parse(tmpUser.getStar()));
+        int nATKNum = PropData.AttackNeedMoney(int.Parse(user.getAttack()));
+        int nDBLNum = PropData.DoubleNeedMoney(int.Parse(user.getDouble()));
+        int nSTANum = PropData.StarNeedMoney(int.Parse(user.getStar()));
         int nClosestool1Num = PropData.ClosestoolNeedMoney(1);
         int nClosestool2Num = PropData.ClosestoolNeedMoney(2);
 
         // Skin state is "<selected>_<owned flags>". For example "2_11" means both skins are owned
         // and skin 2 is in use, while "0_10" means only skin 1 is owned and neither is in use. A
         // value without '_' or with fewer than two flag characters throws here.
-        string[] closest_info = tmpUser.getClosestool().Split('_');
+        string[] closest_info = user.getClosestool().Split('_');
         char[] closest_lock_info = closest_info[1].ToCharArray();
         //Button1
         if (closest_lock_info[0].Equals('1'))  //已购买
