@@ -528,9 +528,9 @@ public class Z3Actor : Actor {
                     hp = 10000;
                     stop2();
                     face2Camera();
-                    Transform BiaoQingTransformTransform = this.transform.Find("BiaoQing");
-                    if (BiaoQingTransformTransform != null) {
-                        Destroy(BiaoQingTransformTransform.gameObject);
+                    Transform biaoQingTransform = this.transform.Find("BiaoQing");
+                    if (biaoQingTransform != null) {
+                        Destroy(biaoQingTransform.gameObject);
                     }
                     Transform fly2CommodeEffectTransform = this.transform.Find("fly2CommodeEffect");
                     if (fly2CommodeEffectTransform != null) {
@@ -538,11 +538,11 @@ public class Z3Actor : Actor {
                     }
                      
                     Zoo3 zoo3 = Zoo3.singleton;
-                    BiaoQingTransformTransform = ((GameObject)GameObject.Instantiate(zoo3.gameoverBiaoQingPrefab)).transform;
-                    BiaoQingTransformTransform.parent = this.transform;
-                    BiaoQingTransformTransform.name = "BiaoQing";
-                    BiaoQingTransformTransform.localPosition = zoo3.BiaoQingOffset;
-                    BiaoQingTransformTransform.gameObject.AddComponent<Face2Camera>();
+                    biaoQingTransform = ((GameObject)GameObject.Instantiate(zoo3.gameoverBiaoQingPrefab)).transform;
+                    biaoQingTransform.parent = this.transform;
+                    biaoQingTransform.name = "BiaoQing";
+                    biaoQingTransform.localPosition = zoo3.BiaoQingOffset;
+                    biaoQingTransform.gameObject.AddComponent<Face2Camera>();
 
 
                 } else {
