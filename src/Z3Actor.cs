@@ -339,11 +339,11 @@ public class Z3Actor : Actor {
 	private void OnBecameInvisible(){
 		if (hp > 0) {
 			EnemyCreator ec = EnemyCreator.singleton;
-			Vector3 pos1 = ec.getStartPos();
-            Vector3 dir = ec.endPos - pos1;
+			Vector3 startPos = ec.getStartPos();
+            Vector3 dir = ec.endPos - startPos;
             dir.x = 0;
             dir.z = 0;
-            startFly(pos1, dir, transform.forward, 1f);
+            startFly(startPos, dir, transform.forward, 1f);
 		}
 	}
 
