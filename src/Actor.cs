@@ -15,9 +15,9 @@ public class Actor : MonoBehaviour {
     public void hurt(float v) {
         if (hp <= 0) return;
 
-        int v2 = (int)v;
-        hp -= v2;
-        onHurt(v2);
+        int damage = (int)v;
+        hp -= damage;
+        onHurt(damage);
         if (hp <= 0) {
             onDead();
         }
