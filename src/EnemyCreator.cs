@@ -154,8 +154,8 @@ public class EnemyCreator : MonoBehaviour {
 		{
 			// This spawns 1..addNum enemies. The cap is checked only before the batch, so 9 alive
 			// with maxNum 10 and addNum 2 can reach 11.
-			int num = UnityEngine.Random.Range(1, attribute.addNum + 1);
-			for(int i = 0; i < num; i++)
+			int count = UnityEngine.Random.Range(1, attribute.addNum + 1);
+			for(int i = 0; i < count; i++)
 			{
 				Z3Actor enemy = createEnemy();
 				
