@@ -222,7 +222,7 @@ public class EnemyCreator : MonoBehaviour {
 			t = (timer - minEnemyAttribute.timeLevel) / (maxEnemyAttribute.timeLevel - minEnemyAttribute.timeLevel);
 		
 		
-		int hp = (int)Mathf.Lerp((float)minEnemyAttribute.HP, (float)maxEnemyAttribute.HP, t); 
+		int hp = (int)Mathf.Lerp(minEnemyAttribute.HP, maxEnemyAttribute.HP, t); 
 		
 		float max_vel = Mathf.Lerp(minEnemyAttribute.vel, maxEnemyAttribute.vel, t); 
 		float fly2CommodeTime = Mathf.Lerp(minEnemyAttribute.fly2CommodeTime, maxEnemyAttribute.fly2CommodeTime, t);
@@ -231,7 +231,7 @@ public class EnemyCreator : MonoBehaviour {
 		
 		// HP is random between the lower entry's HP and the interpolated HP. The commode time is
 		// random between 0.75 times the lower value and 1.25 times the interpolated value.
-		enemy.hp = (int)Mathf.Lerp((float)minEnemyAttribute.HP, (float)hp, UnityEngine.Random.value);
+		enemy.hp = (int)Mathf.Lerp(minEnemyAttribute.HP, hp, UnityEngine.Random.value);
 		enemy.minVel = minEnemyAttribute.vel;
 		enemy.maxVel = max_vel;
 		enemy.fly2CommodeTime = Mathf.Lerp(minEnemyAttribute.fly2CommodeTime * 0.75f, fly2CommodeTime * 1.25f, UnityEngine.Random.value);
