@@ -104,11 +104,11 @@ public class MyActor : MonoBehaviour {
 		
 		_fireDir = d;
 
-		CameraWater camera = CameraWater.singleton;
+		CameraWater cameraWater = CameraWater.singleton;
 		if (d.y > 0) {
-			camera.setIncremental(d.y);
+			cameraWater.setIncremental(d.y);
 		} else {
-			camera.setOriginalIncremental();
+			cameraWater.setOriginalIncremental();
 		}
 	}
 	#endregion
