@@ -215,26 +215,26 @@ public class MyActor : MonoBehaviour {
 		string doubleLevel = prop.getDoubleLevelAdd ();
 		string[] doubles = doubleLevel.Split ('_');
 		int indexD = int.Parse(user.getDouble());
-		int doubleLevelField;
+		int doubleBonus;
 		if (indexD == 0) {
-			doubleLevelField = 0;
+			doubleBonus = 0;
 		} else {
-			doubleLevelField = int.Parse(doubles[indexD-1]);
+			doubleBonus = int.Parse(doubles[indexD-1]);
 		}
 		// The chance is 1 / (max − level bonus); for example 8 − 2 gives 1/6. A bonus equal to the
 		// max divides by zero.
-		attribute.propDoubleRate = 1f/(attribute.propDoubleMax - doubleLevelField);
+		attribute.propDoubleRate = 1f/(attribute.propDoubleMax - doubleBonus);
 
 		string starLevel = prop.getStarLevelAdd ();
 		string[] stars = starLevel.Split ('_');
 		int indexS = int.Parse(user.getStar());
-		int starLevelField;
+		int starBonus;
 		if (indexS == 0) {
-			starLevelField = 0;
+			starBonus = 0;
 		} else {
-			starLevelField = int.Parse(stars [indexS-1]);
+			starBonus = int.Parse(stars [indexS-1]);
 		}
-		attribute.propStarRate = 1f/(attribute.propStarMax - starLevelField);
+		attribute.propStarRate = 1f/(attribute.propStarMax - starBonus);
 
 		GameUI.singleton.PropInit (attribute.propDoubleRate, attribute.propStarRate);
 
