@@ -198,8 +198,7 @@ public class MyActor : MonoBehaviour {
 		User user = UserData.getUserData ();
 		Prop prop = PropData.getProp ();
 
-        string attrackLevel = prop.getAttackLevelAdd();
-		string[] atts = attrackLevel.Split ('_');
+		string[] atts = prop.getAttackLevelAdd().Split ('_');
 		int indexAtt = int.Parse (user.getAttack ());
 		// Levels above the table are clamped to the last entry. Level 0 has no bonus; level n uses
 		// entry n-1 as an added fraction, for example "0.1_0.2" at level 2 gives hurt × 1.2.
@@ -212,8 +211,7 @@ public class MyActor : MonoBehaviour {
 		}
 		attribute.hurt = (int)(attAdd * attribute.hurt);
 
-		string doubleLevel = prop.getDoubleLevelAdd ();
-		string[] doubles = doubleLevel.Split ('_');
+		string[] doubles = prop.getDoubleLevelAdd ().Split ('_');
 		int indexD = int.Parse(user.getDouble());
 		int doubleBonus;
 		if (indexD == 0) {
@@ -225,8 +223,7 @@ public class MyActor : MonoBehaviour {
 		// max divides by zero.
 		attribute.propDoubleRate = 1f/(attribute.propDoubleMax - doubleBonus);
 
-		string starLevel = prop.getStarLevelAdd ();
-		string[] stars = starLevel.Split ('_');
+		string[] stars = prop.getStarLevelAdd ().Split ('_');
 		int indexS = int.Parse(user.getStar());
 		int starBonus;
 		if (indexS == 0) {
