@@ -17,13 +17,13 @@ public class DeadEffect : MonoBehaviour {
 		tween.by("position", moveUp);
 		tween.by("localScale", scaleOffset);
 
-		Vector3PropertyData data = new Vector3PropertyData(new AddPosWrap(this.transform, Vector3.zero), "addPosition", new Equations.Function(Equations.sin))
+		Vector3PropertyData swayData = new Vector3PropertyData(new AddPosWrap(this.transform, Vector3.zero), "addPosition", new Equations.Function(Equations.sin))
 			.From()
 			.To(Camera.main.transform.right * rightOffset);
-		tween.add(data);
+		tween.add(swayData);
 		
-		FloatPropertyData data2 = new FloatPropertyData(new MatWrapper(this, "_TintColor"), "a", new Equations.Function(Equations.inCubic)).From().To(0);
-		tween.add(data2);
+		FloatPropertyData fadeData = new FloatPropertyData(new MatWrapper(this, "_TintColor"), "a", new Equations.Function(Equations.inCubic)).From().To(0);
+		tween.add(fadeData);
 		
 		App.tweener.addTween(tween);
 		
