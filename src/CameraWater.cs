@@ -87,16 +87,16 @@ public class CameraWater : MonoBehaviour {
 		float time = UnityEngine.Random.Range(liveTimeRange[0], liveTimeRange[1]);
 		// The tint alpha goes to 0 over the lifetime while tween2 moves the drop along
 		// Vector3.down. When both finish, the drop is destroyed.
-		DoubleTweens tt = new DoubleTweens(new MatWrapper(go, "_TintColor"), time, 0f, Equations.inCubic);
+		DoubleTweens tween = new DoubleTweens(new MatWrapper(go, "_TintColor"), time, 0f, Equations.inCubic);
 		Color c = go.GetComponent<Renderer>().material.GetColor("_TintColor");
 		c.a = 0;
-		tt.to("color", c);
-		tt.tween2 = new Tween(go.transform, Equations.inCubic);
-		tt.tween2.move("localPosition", 1f, time, Vector3.down);
-		tt.onComplete = ()=>{
+		tween.to("color", c);
+		tween.tween2 = new Tween(go.transform, Equations.inCubic);
+		tween.tween2.move("localPosition", 1f, time, Vector3.down);
+		tween.onComplete = ()=>{
 			Destroy (go);
 		};
-		App.tweener.addTween(go.transform, tt);
+		App.tweener.addTween(go.transform, tween);
 	}
 	
 	public void revert() {
