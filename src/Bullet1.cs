@@ -75,7 +75,7 @@ public class Bullet1 : MonoBehaviour {
 					(int)zoo.enemyLayer|(int)zoo.drinksLayer)) {
 			// The incoming velocity is kept because the push force and actor.hit use it, not the
 			// bounced one.
-			Vector3 bulletPlaneV = p.velocity;
+			Vector3 incomingVelocity = p.velocity;
 			p.velocity = Vector3.Reflect(p.velocity, hit.normal); 
 			// Bounce: 50–75% of the reflected velocity, plus up to 25% of speed in a random
 			// direction.
@@ -93,22 +93,22 @@ public class Bullet1 : MonoBehaviour {
 				// Damage is uniform in 0.5x–1.5x of hurt+extraHurt. For example, 10 gives 5–15.
 				actor.hurt(UnityEngine.Random.Range((hurt+extraHurt)*.5f, (hurt+extraHurt)*1.5f));
 				
-				bool isChange = actor.hit(bulletPlaneV, hit.point, hit.rigidbody);
+				bool isChange = actor.hit(incomingVelocity, hit.point, hit.rigidbody);
 				if(isChange 
 				   && actor.hp < Zoo3.singleton.fenShi_hp)
 				{
 					hit.transform.parent = App.singleton.temp;
 					hit.rigidbody.isKinematic = false;
-					hit.rigidbody.AddForce(bulletPlaneV * zoo.forceScale);
+					hit.rigidbody.AddForce(incomingVelocity * zoo.forceScale);
 				}
 				else if(actor.hp <= 0) {
-					hit.rigidbody.AddForce(bulletPlaneV * zoo.forceScale);
+					hit.rigidbody.AddForce(incomingVelocity * zoo.forceScale);
 				}
 			}
 			else {
 				if(hit.rigidbody != null) {
 					if(!hit.rigidbody.isKinematic) {
-						hit.rigidbody.AddForce(bulletPlaneV * zoo.forceScale);
+						hit.rigidbody.AddForce(incomingVelocity * zoo.forceScale);
 					}
 				}
 			}
