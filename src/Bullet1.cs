@@ -93,8 +93,8 @@ public class Bullet1 : MonoBehaviour {
 				// Damage is uniform in 0.5x–1.5x of hurt+extraHurt. For example, 10 gives 5–15.
 				actor.hurt(UnityEngine.Random.Range((hurt+extraHurt)*.5f, (hurt+extraHurt)*1.5f));
 				
-				bool isChange = actor.hit(incomingVelocity, hit.point, hit.rigidbody);
-				if(isChange 
+				bool partHit = actor.hit(incomingVelocity, hit.point, hit.rigidbody);
+				if(partHit 
 				   && actor.hp < Zoo3.singleton.fenShi_hp)
 				{
 					hit.transform.parent = App.singleton.temp;
