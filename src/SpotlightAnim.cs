@@ -8,9 +8,9 @@ public class SpotlightAnim : MonoBehaviour {
 		originalColor 		= lightColor;
 		originalGrayscale 	= lightColor.grayscale;
 		
-        Vector3 stepPos = UnityEngine.Random.onUnitSphere;
+        Vector3 swayDir = UnityEngine.Random.onUnitSphere;
         UIManager.tweener.addTweenRemoveLast(
-            new TweenLoop(this.transform, 2, 0, true, Equations.inOutSine).fromTo("forward", Vector3.down + stepPos * 0.1f, Vector3.down - stepPos * 0.1f));
+            new TweenLoop(this.transform, 2, 0, true, Equations.inOutSine).fromTo("forward", Vector3.down + swayDir * 0.1f, Vector3.down - swayDir * 0.1f));
 
         this.Invoke("lightColorAnim", UnityEngine.Random.Range(3f, 8f));
 	}
