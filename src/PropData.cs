@@ -226,18 +226,18 @@ public class PropData
     /// 购买第几级马桶需要的决定，返回-2为错误
     /// </summary>
     /// <returns></returns>
-    public static int ClosestoolNeedMoney(int nType)
+    public static int ClosestoolNeedMoney(int nLevel)
     {
-        if (nType <= 0 || nType >= 3)
+        if (nLevel <= 0 || nLevel >= 3)
         {
             return -2;
         }
         string[] needMoney = getProp().getClosestool().Split('_');
-        if (nType - 1 >= needMoney.Length)
+        if (nLevel - 1 >= needMoney.Length)
         {
             return -2;
         }
-        return int.Parse(needMoney[nType - 1]);
+        return int.Parse(needMoney[nLevel - 1]);
     }
     
     /// <summary>
