@@ -23,8 +23,8 @@ public class UserData {
         try
         {
             string strInfo = GameDataManager.ReadDecryptFile(GameDataManager.getFilePathURL(), "User.bytes");
-            LitJson.JsonData temp = LitJson.JsonMapper.ToObject(strInfo);
-            LitJson.JsonData user = temp["User"];
+            LitJson.JsonData json = LitJson.JsonMapper.ToObject(strInfo);
+            LitJson.JsonData user = json["User"];
             m_User.setUserID(user["id"].ToString());
             m_User.setSID(user["sid"].ToString());
             m_User.setName(user["name"].ToString());
