@@ -110,14 +110,14 @@ public class UserData {
                         // "2_11", so the prefix records the last slot bought. The part after '_'
                         // needs at least nLevel characters or this throws.
                         string[] strGoods = getUserData().getClosestool().Split('_');
-                        char[] strTemp = strGoods[1].ToCharArray();
-                        if (strTemp[nLevel - 1].Equals('1'))
+                        char[] ownedFlags = strGoods[1].ToCharArray();
+                        if (ownedFlags[nLevel - 1].Equals('1'))
                             bBuy = false;
                         else
                         {
                             bBuy = true;
-                            strTemp[nLevel - 1] = '1';
-                            getUserData().setClosestool(nLevel + "_" + new string(strTemp));
+                            ownedFlags[nLevel - 1] = '1';
+                            getUserData().setClosestool(nLevel + "_" + new string(ownedFlags));
                         }
                     }
                     break;
