@@ -108,12 +108,11 @@ public class SNSShare : MonoBehaviour
 		}
 	}
     /// <summary>
-    /// The parameter shadows the field of the same name; only the sns object's active state
-    /// changes.
+    /// Only the sns object's active state changes, not the field flag.
     /// </summary>
-    void SNSMenuControl(bool flag)
+    void SNSMenuControl(bool show)
     {
-        sns.SetActiveRecursively(flag);
+        sns.SetActiveRecursively(show);
     }
 
     void LeiMeiShow()
