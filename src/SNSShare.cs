@@ -10,7 +10,7 @@ public class SNSShare : MonoBehaviour
     public GameObject sns;
     public GameObject photoMaterial;
     public bool mainScreen = false;
-    private string photoStr;
+    private string photoPath;
     private Texture2D photoTexture;
     private bool flag = true;
 	private bool isTakePhotoPause = false;
@@ -70,8 +70,8 @@ public class SNSShare : MonoBehaviour
         byte[] bytes = texture.EncodeToPNG();
         // Time.time in the name gives each capture in a session its own file; captures in the same
         // frame would overwrite each other.
-        photoStr = Application.persistentDataPath + "/photo" + Time.time + ".png";
-        File.WriteAllBytes(photoStr, bytes);
+        photoPath = Application.persistentDataPath + "/photo" + Time.time + ".png";
+        File.WriteAllBytes(photoPath, bytes);
 
         SNSMenuControl(true);
 
