@@ -231,13 +231,13 @@ public class App : MonoBehaviour
     /// A suspend while playing pauses the game. On return, only that pause is resumed; a pause
     /// the player chose stays.
     /// </summary>
-    void OnApplicationPause(bool v)
+    void OnApplicationPause(bool paused)
     {
-        if (v && isPlaying)
+        if (paused && isPlaying)
         {
             pauseByUnity();
         }
-        else if (!v && isPause && _pausedByUnity)
+        else if (!paused && isPause && _pausedByUnity)
         {
             resume();
         }
