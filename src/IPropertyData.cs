@@ -189,7 +189,7 @@ public class TPropertyData<T,TDerive> : IPropertyData where TDerive : class {
 public class FloatPropertyData : TPropertyData<float, FloatPropertyData>
 {
     public FloatPropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public FloatPropertyData( object element, string property, Equations.Function t, float start_, float dest_ ) : base( element, property, t, start_, dest_){}
+    public FloatPropertyData( object element, string property, Equations.Function equation, float start_, float dest_ ) : base( element, property, equation, start_, dest_){}
     public FloatPropertyData( object element, Equations.Function equation ) : base( element, equation ){}
 
     public override void onTransition( float time, float timeStart, float timeEnd )
@@ -219,7 +219,7 @@ public class DoublePropertyData : TPropertyData<double, DoublePropertyData>
 {
     public DoublePropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
 
-    public DoublePropertyData( object element, string property, Equations.Function t, double start_, double dest_) : base( element, property, t, start_,dest_){}
+    public DoublePropertyData( object element, string property, Equations.Function equation, double start_, double dest_) : base( element, property, equation, start_,dest_){}
     public DoublePropertyData( object element, Equations.Function equation ) : base( element, equation ){}
 
     public override void onTransition( float time, float timeStart, float timeEnd )
@@ -258,7 +258,7 @@ public class DoublePropertyData : TPropertyData<double, DoublePropertyData>
 public class Vector2PropertyData : TPropertyData<Vector2, Vector2PropertyData>
 {
     public Vector2PropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public Vector2PropertyData( object element, string property, Equations.Function t, Vector2 start_, Vector2 dest_) : base( element, property, t, start_,dest_){}
+    public Vector2PropertyData( object element, string property, Equations.Function equation, Vector2 start_, Vector2 dest_) : base( element, property, equation, start_,dest_){}
     public Vector2PropertyData( object element, Equations.Function equation ) : base( element, equation ){}
         
     public override void onTransition( float time, float timeStart, float timeEnd )
@@ -292,7 +292,7 @@ public class Vector2PropertyData : TPropertyData<Vector2, Vector2PropertyData>
 public class Vector3PropertyData : TPropertyData<Vector3, Vector3PropertyData>
 {
     public Vector3PropertyData ( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public Vector3PropertyData ( object element, string property, Equations.Function t, Vector3 start_, Vector3 dest_) : base( element, property, t, start_,dest_){}
+    public Vector3PropertyData ( object element, string property, Equations.Function equation, Vector3 start_, Vector3 dest_) : base( element, property, equation, start_,dest_){}
     public Vector3PropertyData ( object element, Equations.Function equation ) : base( element, equation ){}
 
     public override void onTransition( float time, float timeStart, float timeEnd )
@@ -324,7 +324,7 @@ public class Vector3PropertyData : TPropertyData<Vector3, Vector3PropertyData>
 public class Vector4PropertyData : TPropertyData<Vector4, Vector4PropertyData>
 {
     public Vector4PropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public Vector4PropertyData( object element, string property, Equations.Function t, Vector4 start_, Vector4 dest_) : base( element, property, t, start_,dest_){}
+    public Vector4PropertyData( object element, string property, Equations.Function equation, Vector4 start_, Vector4 dest_) : base( element, property, equation, start_,dest_){}
     public Vector4PropertyData( object element, Equations.Function equation ) : base( element, equation ){}
         
     public override void onTransition( float time, float timeStart, float timeEnd )
@@ -356,7 +356,7 @@ public class Vector4PropertyData : TPropertyData<Vector4, Vector4PropertyData>
 public class RectPropertyData : TPropertyData<Rect, RectPropertyData>
 {
     public RectPropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public RectPropertyData( object element, string property, Equations.Function t, Rect start_, Rect dest_ ) : base( element, property, t, start_, dest_ ){}
+    public RectPropertyData( object element, string property, Equations.Function equation, Rect start_, Rect dest_ ) : base( element, property, equation, start_, dest_ ){}
     public RectPropertyData( object element, Equations.Function equation ) : base( element, equation ){}
 
     public override void onTransition( float time, float timeStart, float timeEnd )
@@ -389,7 +389,7 @@ public class RectPropertyData : TPropertyData<Rect, RectPropertyData>
 public class ColorPropertyData : TPropertyData<Color, ColorPropertyData>
 {
     public ColorPropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public ColorPropertyData( object element, string property, Equations.Function t, Color start_, Color dest_) : base( element, property, t, start_,dest_){}
+    public ColorPropertyData( object element, string property, Equations.Function equation, Color start_, Color dest_) : base( element, property, equation, start_,dest_){}
     public ColorPropertyData( object element, Equations.Function equation ) : base( element, equation ){}
 
     public override void onTransition( float time, float timeStart, float timeEnd )
