@@ -63,7 +63,7 @@ public class Slider3d : MonoBehaviour {
 		}
 		
 		if(middle){
-			Message2Parent m2p = middle.AddComponent<Message2Parent>();
+			middle.AddComponent<Message2Parent>();
 		}
 		
 		// The parent's Scroll, if any, is kept in sync in both directions.
