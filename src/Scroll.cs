@@ -39,7 +39,7 @@ public class Scroll : MonoBehaviour {
 		
 		// Only real movement changes the value and marks a drag, so a plain tap leaves draging
 		// false.
-		if(d != 00 ){
+		if(d != 0 ){
 			d*=sliderSpeed;
 			scrollValue+=d;
 			
