@@ -69,7 +69,7 @@ public class MovementButton3d : MonoBehaviour {
 		float distance = 0;
 		if(plane.Raycast(ray,out distance)){ 
 			//6.计算偏移量
-			Vector3 deltaDis = direction;
+			Vector3 lastDirection = direction;
 			//计算新的偏移量向量
 			Vector3 hitPoint = ray.GetPoint(distance);
 			direction  = hitPoint - transform.position;
@@ -78,7 +78,7 @@ public class MovementButton3d : MonoBehaviour {
 			direction /= range;
 
 			//计算差量向量
-			deltaPosition = direction - deltaDis;
+			deltaPosition = direction - lastDirection;
 			// Beyond the rim the stick is pinned to the rim, and so is the knob.
 			if(direction.magnitude > 1){
 				direction.Normalize();
