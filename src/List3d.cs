@@ -18,9 +18,9 @@ public class List3d : Scroll {
 
 	
 	private void Start(){
-		Item3d[] tmp = GetComponentsInChildren<Item3d>();
-		if(tmp.Length>0){
-			foreach (Item3d item in tmp) {
+		Item3d[] childItems = GetComponentsInChildren<Item3d>();
+		if(childItems.Length>0){
+			foreach (Item3d item in childItems) {
 				addItem(item,false);
 			}
 		}else{
@@ -57,10 +57,10 @@ public class List3d : Scroll {
 	}
 	
 	public Item3d addItem(string text,bool updataPos){
-		GameObject todo = GameObject.Instantiate(itemPrefab) as GameObject;
-		todo.transform.parent = transform;
-		todo.transform.localPosition = new Vector3(0,0,0);
-		Item3d item = todo.AddComponent<Item3d>();
+		GameObject itemObject = GameObject.Instantiate(itemPrefab) as GameObject;
+		itemObject.transform.parent = transform;
+		itemObject.transform.localPosition = new Vector3(0,0,0);
+		Item3d item = itemObject.AddComponent<Item3d>();
 		item.text = text;
 		
 		return addItem(item,updataPos);
@@ -126,26 +126,26 @@ public class List3d : Scroll {
 				_sliderValue = 0;
 			}
 			
-			List<Item3d> tmp = _items;
-			if(_finds.Count>0)tmp = _finds;
+			List<Item3d> listedItems = _items;
+			if(_finds.Count>0)listedItems = _finds;
 			
 			// The slider picks the first shown line: 30 items, 8 shown and value 0.5 give line 11.
 			// With fewer items than showLine this goes negative and is clamped to 0.
-			_startLine = (int)(_sliderValue * (tmp.Count - showLine));
+			_startLine = (int)(_sliderValue * (listedItems.Count - showLine));
 			if(_startLine<0)_startLine = 0;
 			for(int i= 0;i< _startLine ;i++)   {
-				if( i >= tmp.Count){
+				if( i >= listedItems.Count){
 					return;
 				}
-				tmp[i].setItemVisible(false,FaceState.FaceOut_Left_Top);
+				listedItems[i].setItemVisible(false,FaceState.FaceOut_Left_Top);
 			}
 
 			for(int i= _startLine ; i< _startLine + showLine; i++){
-				if( i >= tmp.Count){
+				if( i >= listedItems.Count){
 					return;
 				}
-				Item3d item = tmp[i];
-				tmp[i].setItemVisible(true,FaceState.FaceIn);
+				Item3d item = listedItems[i];
+				listedItems[i].setItemVisible(true,FaceState.FaceIn);
 				if(_XorY){
 					item.move(new Vector3(0,- itemSize * (i - _startLine),0));
 				}else{
@@ -153,11 +153,11 @@ public class List3d : Scroll {
 				}
 			}
 			
-			for(int i= _startLine + showLine ; i< tmp.Count; i++)   {
-				if( i >= tmp.Count){
+			for(int i= _startLine + showLine ; i< listedItems.Count; i++)   {
+				if( i >= listedItems.Count){
 					return;
 				}
-				tmp[i].setItemVisible(false,FaceState.FaceOut_Right_Botton);
+				listedItems[i].setItemVisible(false,FaceState.FaceOut_Right_Botton);
 			}
 		}
 	}
