@@ -63,16 +63,16 @@ public class RingList3d : MonoBehaviour {
 	 * Comparison function C#
 	 * */
 	public void updateItemsPos(Comparison<Transform> compare){
-		List<Transform> tmp = new List<Transform>();
+		List<Transform> items = new List<Transform>();
 		foreach (Transform item in transform) {
-			tmp.Add(item);
+			items.Add(item);
 		}
-		if(compare != null) tmp.Sort(compare);
+		if(compare != null) items.Sort(compare);
 		// Items are spread evenly: 6 items give 60 degrees each. With no children this divides by
 		// zero, but the loop then does nothing.
-		_itemRotOffset = 360f / tmp.Count;
+		_itemRotOffset = 360f / items.Count;
 		int i =0;
-		foreach (Transform item in tmp) {
+		foreach (Transform item in items) {
 			item.transform.localPosition = new Vector3(radiusOffset,0,0);
 
 			item.transform.localEulerAngles = Vector3.zero;
@@ -85,12 +85,12 @@ public class RingList3d : MonoBehaviour {
 	
 	//6. add ring item
 	public RingItem3d addItem(Transform tran ){
-		RingItem3d gli = tran.GetComponent<RingItem3d>();
-		if(gli == null){
-			gli = tran.gameObject.AddComponent<RingItem3d>();
+		RingItem3d ringItem = tran.GetComponent<RingItem3d>();
+		if(ringItem == null){
+			ringItem = tran.gameObject.AddComponent<RingItem3d>();
 		}
-		gli.transform.parent = transform;
-		return gli;
+		ringItem.transform.parent = transform;
+		return ringItem;
 	}
 	
 	public void OnTouchDown(Vector3 touchPos){
