@@ -11,7 +11,7 @@ public class RingListAnimation {
 		public float radiusOffset { get; set; }
 		
 		private float _angle;
-		private RingList3d _point;
+		private RingList3d _list;
 
 		public float angle {
 			get{
@@ -24,14 +24,14 @@ public class RingListAnimation {
 				_angle = value;
 				_transform.localPosition = new Vector3(radiusOffset,0,0);
 				_transform.localEulerAngles = Vector3.zero;
-				_transform.RotateAround(_point.transform.position, _point.transform.forward, _angle);
-				_transform.RotateAround(_transform.right, _point.rightRotOffset );
+				_transform.RotateAround(_list.transform.position, _list.transform.forward, _angle);
+				_transform.RotateAround(_transform.right, _list.rightRotOffset );
 			}
 		}
 
-		public Wrapper(Transform transform,RingList3d point){
+		public Wrapper(Transform transform,RingList3d list){
 			_transform = transform;
-			_point = point;
+			_list = list;
 			_angle = 0;
 			radiusOffset = 0;
 		}
@@ -89,9 +89,9 @@ public class RingListAnimation {
 			list.transform.localEulerAngles = v;
 		};
 
-		var tt = UIManager.tweener.addTweenRemoveLast(list,tween);
-		if(tt!=null)
-			throw new System.Exception("r != null ="+tt._key.ToString());
+		var lastTween = UIManager.tweener.addTweenRemoveLast(list,tween);
+		if(lastTween!=null)
+			throw new System.Exception("r != null ="+lastTween._key.ToString());
 	
 		int n=0;
 		foreach(Transform item in list.transform){
@@ -99,10 +99,10 @@ public class RingListAnimation {
 			
 			tween = new Tween(w,1,0,Equations.linear);
 			tween.fromTo("radiusOffset",list.radiusOffset,-8);
-			float getv = (list.itemRotOffset * n);
+			float slotAngle = list.itemRotOffset * n;
 			// Angle is tweened from and to the same value so each item keeps its slot while its
 			// radius shrinks to -8.
-			tween.fromTo("angle",getv,getv);
+			tween.fromTo("angle",slotAngle,slotAngle);
 
 			UIManager.tweener.addTweenRemoveLast(item,tween);
 			n++;
