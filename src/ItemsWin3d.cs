@@ -16,18 +16,18 @@ public class ItemsWin3d : MonoBehaviour {
 	}
 	
 	public void updateItemsBar(){
-		List<Transform> tmp = new List<Transform>();
+		List<Transform> items = new List<Transform>();
 		foreach (Transform item in transform) {
-			tmp.Add(item);
+			items.Add(item);
 		}
 		
 		// Every child is detached first so that childCount counts up from 0 while the items are
 		// added back.
-		foreach (Transform item in tmp) {
+		foreach (Transform item in items) {
 			item.parent = null;
 		}
 
-		foreach (Transform item in tmp) {
+		foreach (Transform item in items) {
 			addItem(item);
 		}
 	}
@@ -57,8 +57,8 @@ public class ItemsWin3d : MonoBehaviour {
 	}
 
 	public Transform getItem(int x_index,int y_index){
-		ItemIndex[] ss =  GetComponentsInChildren<ItemIndex>();
-		foreach (ItemIndex item in ss) {
+		ItemIndex[] itemIndexes =  GetComponentsInChildren<ItemIndex>();
+		foreach (ItemIndex item in itemIndexes) {
 			if(item.xIndex == x_index && item.yIndex == y_index){
 				return item.transform;
 			}
