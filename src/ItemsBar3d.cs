@@ -28,17 +28,17 @@ public class ItemsBar3d : MonoBehaviour {
 	 * Comparison function C#
 	 * */
 	public void updateItemsBar(Comparison<Transform> compare){
-		List<Transform> tmp = new List<Transform>();
+		List<Transform> items = new List<Transform>();
 		foreach (Transform item in transform) {
-			tmp.Add(item);
+			items.Add(item);
 		}
 		if (compare != null) {
-			tmp.Sort(compare);
+			items.Sort(compare);
 		} else {
-			tmp.Sort(defaultCompare);
+			items.Sort(defaultCompare);
 		}
 		int i = 0;
-		foreach (Transform item in tmp) {
+		foreach (Transform item in items) {
 			addItem(item,i++);
 		}
 	}
