@@ -77,15 +77,14 @@ public class ItemsBar3d : MonoBehaviour {
 		if(!bothSides){
 			item.localPosition = offset * index;	
 		}else{
-			int indexTmp = index;
-			int mod = indexTmp % 2 ;
+			int mod = index % 2 ;
 			if(mod == 0){
-				item.localPosition = offset * indexTmp / 2 ;	
+				item.localPosition = offset * index / 2 ;	
 			}else{
 				// Odd indices go to the negative side, so with bothSides the order is 0, -1, +1,
 				// -2, +2 steps of offset: index 1 lands at -offset, index 2 at +offset, index 3 at
 				// -2*offset.
-				item.localPosition = -offset * (indexTmp + 1) / 2 ;	
+				item.localPosition = -offset * (index + 1) / 2 ;	
 				
 			}
 		}
