@@ -121,12 +121,12 @@ public class GOUtil
 	/// <summary>
 	/// Takes a layer index from 0 to 31, because it is assigned to GameObject.layer.
 	/// </summary>
-	public static void setLayer(Transform self, int mask)
+	public static void setLayer(Transform self, int layer)
     {
-        self.gameObject.layer = mask;
+        self.gameObject.layer = layer;
         foreach (Transform i in self)
         {
-            setLayer(i, mask);
+            setLayer(i, layer);
         }
     }
 
