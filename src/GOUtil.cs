@@ -154,14 +154,14 @@ public class GOUtil
 	public static bool sendMessage(GameObject self, string fun, params object[] values)
 	{
 		// Calls only the first component that has the method; returns false if none has it.
-		MonoBehaviour[] msgs = self.GetComponents<MonoBehaviour>();
+		MonoBehaviour[] behaviours = self.GetComponents<MonoBehaviour>();
 
-		foreach (MonoBehaviour msg in msgs)
+		foreach (MonoBehaviour behaviour in behaviours)
 		{
-			MethodInfo mi = msg.GetType().GetMethod(fun, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
+			MethodInfo mi = behaviour.GetType().GetMethod(fun, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
 			if (mi != null)
 			{
-				mi.Invoke(msg, values);
+				mi.Invoke(behaviour, values);
 				return true;
 			}
 		}
@@ -183,18 +183,18 @@ public class GOUtil
 	{
 		// Calls every component. Null entries from missing scripts are skipped, void results count
 		// as success, and a non-bool result makes the cast throw.
-		MonoBehaviour[] msgs = self.GetComponents<MonoBehaviour>();
+		MonoBehaviour[] behaviours = self.GetComponents<MonoBehaviour>();
 
-		foreach (MonoBehaviour msg in msgs)
+		foreach (MonoBehaviour behaviour in behaviours)
 		{
-			if (msg == null)
+			if (behaviour == null)
 			{
 				continue;
 			}
-			MethodInfo mi = msg.GetType().GetMethod(fun, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
+			MethodInfo mi = behaviour.GetType().GetMethod(fun, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
 			if (mi != null)
 			{
-				object o = mi.Invoke(msg, values);
+				object o = mi.Invoke(behaviour, values);
 				if (o == null)
 				{
 					continue;
