@@ -19,24 +19,20 @@ public class RingItem3d : MonoBehaviour {
 	
 	private void onTouchUpAsButton(Touch touch){
 		// Every touch is handed to the parent ring, which must hold a RingList3d.
-		RingList3d gl = transform.parent.GetComponent<RingList3d>();
-		gl.handleClick(this);
+		transform.parent.GetComponent<RingList3d>().handleClick(this);
 	}
 	
 	//5. item Touch
 	private void onTouchDown(Touch touch){
-		RingList3d rl = transform.parent.GetComponent<RingList3d>();
-		rl.OnTouchDown(touch.position);
+		transform.parent.GetComponent<RingList3d>().OnTouchDown(touch.position);
 	}
 	
 	private void onTouchMove(Touch touch){
-		RingList3d rl = transform.parent.GetComponent<RingList3d>();
-		rl.OnTouchDrag(touch.position);
+		transform.parent.GetComponent<RingList3d>().OnTouchDrag(touch.position);
 	}
 	
 	private void onTouchUp(Touch touch){
-		RingList3d rl = transform.parent.GetComponent<RingList3d>();
-		rl.OnTouchUp(touch.position);
+		transform.parent.GetComponent<RingList3d>().OnTouchUp(touch.position);
 	}
 
 	public bool itemVisible{
@@ -62,8 +58,7 @@ public class RingItem3d : MonoBehaviour {
 				item.GetComponent<Renderer>().enabled = value;
 			}
 		}
-		Collider collider = GetComponent<Collider>();
-		collider.enabled = value;
+		GetComponent<Collider>().enabled = value;
 	}
 
 	public void move(Vector3 pos){
