@@ -57,8 +57,7 @@ public class Item3d : MonoBehaviour {
         }
 
         // The collider always follows value, so hidden items cannot be clicked.
-        var col = GetComponent<Collider>();
-        col.enabled = value;
+        GetComponent<Collider>().enabled = value;
     }
 
     /// <summary>
