@@ -306,16 +306,16 @@ public class GOUtil
         }
     }
 
-    public static Transform findObjectByLayer(Transform self, int layer)
+    public static Transform findObjectByLayer(Transform self, int layerMask)
     {
-        // layer is a bit mask: layer 5 matches when bit 1<<5, which is 32, is set.
-        if ((1 << self.gameObject.layer & layer) > 0)
+        // layerMask is a bit mask: layer 5 matches when bit 1<<5, which is 32, is set.
+        if ((1 << self.gameObject.layer & layerMask) > 0)
         {
             return self;
         }
         foreach (Transform i in self)
         {
-            Transform t = findObjectByLayer(i, layer);
+            Transform t = findObjectByLayer(i, layerMask);
             if (t != null)
             {
                 return t;
@@ -325,22 +325,22 @@ public class GOUtil
     }
 
 
-    public static List<Transform> findObjectsByLayer(Transform self, int layer)
+    public static List<Transform> findObjectsByLayer(Transform self, int layerMask)
     {
         List<Transform> t = new List<Transform>();
-        findObjectsByLayer(self, layer, t);
+        findObjectsByLayer(self, layerMask, t);
         return t;
     }
 
-    public static void findObjectsByLayer(Transform self, int layer, List<Transform> list)
+    public static void findObjectsByLayer(Transform self, int layerMask, List<Transform> list)
     {
-        if ((1 << self.gameObject.layer & layer) > 0)
+        if ((1 << self.gameObject.layer & layerMask) > 0)
         {
             list.Add(self);
         }
         foreach (Transform i in self)
         {
-            findObjectsByLayer(i, layer, list);
+            findObjectsByLayer(i, layerMask, list);
         }
     }
 
