@@ -18,8 +18,8 @@ public class SprintUV : MonoBehaviour
 
 	public static Mesh createPlane(float size, Vector2[] uv)
 	{
-		float _size = size * 0.5f;
-		Vector3[] vertices = {new Vector3(-_size,-_size,0),new Vector3(_size,-_size,0),new Vector3(-_size,_size,0),new Vector3(_size,_size , 0)};
+		float halfSize = size * 0.5f;
+		Vector3[] vertices = {new Vector3(-halfSize,-halfSize,0),new Vector3(halfSize,-halfSize,0),new Vector3(-halfSize,halfSize,0),new Vector3(halfSize,halfSize , 0)};
 		// Vertices run bottom-left, bottom-right, top-left, top-right, matching the UV order.
 		// These two triangles cover the quad.
 		int[] triangles = {2,1,0,1,2,3};

@@ -14,8 +14,8 @@ public class SprintXY : MonoBehaviour
 	private static float _size=1.0f;
 	public static Mesh createPlane (float size) 
 	{
-		float _size = size*0.5f;
-		Vector3[] vertices = {new Vector3(-_size,-_size,0),new Vector3(_size,-_size,0),new Vector3(-_size,_size,0),new Vector3(_size,_size , 0)};
+		float halfSize = size*0.5f;
+		Vector3[] vertices = {new Vector3(-halfSize,-halfSize,0),new Vector3(halfSize,-halfSize,0),new Vector3(-halfSize,halfSize,0),new Vector3(halfSize,halfSize , 0)};
 		Vector2[] uv = {new Vector2(0,0),new Vector2(1,0),new Vector2(0,1),new Vector2(1,1)};
 		// Same vertex order and winding as SprintUV, so both meshes face the same side.
 		int[] triangles = {2,1,0,1,2,3};

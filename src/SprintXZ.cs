@@ -14,8 +14,8 @@ public class SprintXZ : MonoBehaviour
 	private static float _size=1.0f;
 	public static Mesh createPlane (float size) 
 	{
-		float _size = size*0.5f;
-		Vector3[] vertices = {new Vector3(-_size,0 ,-_size),new Vector3(_size,0 ,-_size),new Vector3(-_size,0 ,_size),new Vector3(_size , 0, _size)};
+		float halfSize = size*0.5f;
+		Vector3[] vertices = {new Vector3(-halfSize,0 ,-halfSize),new Vector3(halfSize,0 ,-halfSize),new Vector3(-halfSize,0 ,halfSize),new Vector3(halfSize , 0, halfSize)};
 		Vector2[] uv = {new Vector2(0,0),new Vector2(1,0),new Vector2(0,1),new Vector2(1,1)};
 		// The second vertex pair sits at +z, so V = 1 maps to the +z edge.
 		int[] triangles = {2,1,0,1,2,3};
