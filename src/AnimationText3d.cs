@@ -74,7 +74,7 @@ public class AnimationText3d : MonoBehaviour {
 		// 50 passes through the values between.
 		if ( Mathf.Abs(to - from) > 1) {
 			var t = new Tween(new TextWrapper(textMesh, shadow, from), 1.0f, 0,	Equations.linear);
-			t.to("int2Text", (float)to);
+			t.to("int2Text", to);
 			// Keyed by this component, which is the key clearNumberAnim removes.
 			UIManager.tweener.addTweenRemoveLast(this, t);
 		} else {
@@ -103,7 +103,7 @@ public class AnimationText3d : MonoBehaviour {
 
 	public Transform newText(string str, Vector3 pos, float time_, float delay_, Vector3 scale_, Transform root_) {
 		// Clones this whole object, including this component and its shadow child.
-		var newGO = GameObject.Instantiate(gameObject) as GameObject;
+		var newGO = GameObject.Instantiate(gameObject);
 		if ( root_ == null) {
 			newGO.transform.parent = App.singleton.temp;
 		} else {

@@ -157,7 +157,7 @@ public class Leaderboards : MonoBehaviour {
         foreach(ScoreInfo l in scoreInfos) {
             // Each instance gets its index appended, e.g. a prefab named row gives row(Clone)0,
             // row(Clone)1.
-            GameObject go = Instantiate(leaderboardPrefab) as GameObject;
+            GameObject go = Instantiate(leaderboardPrefab);
             go.name += i++;
             l.initLeaderboardUI(go);
             itemsBar.addItem(go.transform);

@@ -32,7 +32,7 @@ public class NumberText {
     /// </summary>
     public void move(int value, Vector3 pos, float delay) {
         if (value > 0) {
-            GameObject go = MonoBehaviour.Instantiate(textMesh.gameObject) as GameObject;
+            GameObject go = MonoBehaviour.Instantiate(textMesh.gameObject);
             // Parented under temp, so App.cleanTemp removes it as well.
             go.transform.parent = App.singleton.temp;
             go.transform.position = pos;
@@ -47,7 +47,7 @@ public class NumberText {
             App.tweener.addTween(tween);
         }
         else {
-            GameObject go = MonoBehaviour.Instantiate(textMesh.gameObject) as GameObject;
+            GameObject go = MonoBehaviour.Instantiate(textMesh.gameObject);
             go.transform.parent = App.singleton.temp;
             go.transform.position = pos;
             go.transform.forward = Camera.main.transform.forward;

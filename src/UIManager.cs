@@ -31,7 +31,7 @@ public class UIManager : MonoBehaviour
 	public MsgBox msgBoxPrefab;
 	public MsgBox createMsgBox()
 	{
-		return GameObject.Instantiate(msgBoxPrefab) as MsgBox;
+		return GameObject.Instantiate(msgBoxPrefab);
 	}
 
 	float _lastTime;

@@ -40,7 +40,7 @@ public class UpdateAnimation : MonoBehaviour {
         }
 
         tmpLabelObj = null;
-        tmpLabelObj = GameObject.Instantiate(m_LabelObj) as GameObject;
+        tmpLabelObj = GameObject.Instantiate(m_LabelObj);
         tmpLabelObj.transform.parent = m_LabelObj.transform.parent;
         tmpLabelObj.transform.localPosition = m_LabelObj.transform.localPosition;
         tmpLabelObj.transform.localScale = m_LabelObj.transform.localScale;
