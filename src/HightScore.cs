@@ -36,23 +36,23 @@ public class HightScore : MonoBehaviour {
 	/// </summary>
 	public T read<T>(string name) where T : Info {
 		// Each name gets its own file, e.g. "easy" maps to easy.xml under persistentDataPath.
-		string path2 = path + name + ".xml";
-		if(File.Exists(path2) == false) {
+		string filePath = path + name + ".xml";
+		if(File.Exists(filePath) == false) {
 			return null;
 		}
-		FileStream fs = new FileStream(path2, FileMode.Open);
+		FileStream fs = new FileStream(filePath, FileMode.Open);
 		try {
 			XmlSerializer xmlS = new XmlSerializer(typeof(T));
 			return (T)xmlS.Deserialize(fs);
 		} catch (SerializationException x) {
 			print("Failed to deserialize. Reason: " + x.Message);
 			fs.Close();
-			File.Delete(path2);
+			File.Delete(filePath);
 			return null;
 		} catch (Exception x) {
 			print("Failed to deserialize. Reason: " + x.Message);
 			fs.Close();
-			File.Delete(path2);
+			File.Delete(filePath);
 			return null;
 		} finally {
 			fs.Close();
@@ -68,8 +68,8 @@ public class HightScore : MonoBehaviour {
 		if(oInfo != null && oInfo.getScore() > scoreInfo.getScore()) {
 			return;
 		}
-		string path2 = path + name + ".xml";
-		FileStream fs = new FileStream(path2, FileMode.Create);
+		string filePath = path + name + ".xml";
+		FileStream fs = new FileStream(filePath, FileMode.Create);
 		try {
 			XmlSerializer xmlS = new XmlSerializer(typeof(T));
 			xmlS.Serialize(fs, scoreInfo);
