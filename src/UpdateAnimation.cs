@@ -7,10 +7,10 @@ using UnityEngine;
 public class UpdateAnimation : MonoBehaviour {
     public int nAnimaNum = 12;
 
-    private bool ActivateWait;
-    private int nSNum;
-    private float nextFire;
-    private float fireRate = 0.05f;
+    private bool isAnimating;
+    private int frameIndex;
+    private float nextFrameTime;
+    private float frameInterval = 0.05f;
 
     public GameObject m_LabelObj;
     private Vector3 m_StartVec;
@@ -27,9 +27,9 @@ public class UpdateAnimation : MonoBehaviour {
 
     public void playAnimation()
     {
-        if (!ActivateWait)
+        if (!isAnimating)
         {
-            ActivateWait = true;
+            isAnimating = true;
             m_selfSprite.enabled = true;
         }
 
@@ -50,7 +50,7 @@ public class UpdateAnimation : MonoBehaviour {
 
         // Resetting the frame index makes a repeated tap restart the flipbook from the first
         // frame.
-        nSNum = 0;
+        frameIndex = 0;
     }
 
     void TweenPosCallBack()
@@ -63,29 +63,29 @@ public class UpdateAnimation : MonoBehaviour {
 
     void Update()
     {
-        if (ActivateWait)
+        if (isAnimating)
         {
-            if (nSNum < nAnimaNum)
+            if (frameIndex < nAnimaNum)
             {
-                if (Time.time > nextFire)
+                if (Time.time > nextFrameTime)
                 {
-                    nextFire = Time.time + fireRate;
-                    if (nSNum < 10)
+                    nextFrameTime = Time.time + frameInterval;
+                    if (frameIndex < 10)
                     {
                         // Frame names are zero-padded to four digits: frame 5 is "a0005" and frame
                         // 11 is "a0011".
-                        m_selfSprite.spriteName = "a000" + nSNum;
+                        m_selfSprite.spriteName = "a000" + frameIndex;
                     }
                     else
                     {
-                        m_selfSprite.spriteName = "a00" + nSNum;
+                        m_selfSprite.spriteName = "a00" + frameIndex;
                     }
-                    nSNum = nSNum + 1;
+                    frameIndex = frameIndex + 1;
                 }
             }
             else
             {
-                ActivateWait = false;
+                isAnimating = false;
             }
         }
         else
