@@ -25,25 +25,25 @@ public class WinWHChange : MonoBehaviour
 	void onWinWHChange(float pixelWidth,float pixelHeight)
 	{
 		float rate=pixelWidth/pixelHeight;
-		if(compareTo(rate,1.5f))
+		if(isNear(rate,1.5f))
 		{
 			tween(pos32,scale32);
 		}
-		else if(compareTo(rate,0.666666667f))
+		else if(isNear(rate,0.666666667f))
 		{
 			tween(pos23,scale23);
 		}
 
-		else if(compareTo(rate,1.33333334f))
+		else if(isNear(rate,1.33333334f))
 		{
 			tween(pos43,scale43);
 		}
-		else if(compareTo(rate,0.75f))
+		else if(isNear(rate,0.75f))
 		{
 			tween(pos34,scale34);
 		}
 
-		else if(compareTo(rate,0.56338028169014083016516488455342f))
+		else if(isNear(rate,0.56338028169014083016516488455342f))
 		{
 			tween(pos47,scale47);
 		}
@@ -59,7 +59,7 @@ public class WinWHChange : MonoBehaviour
 	/// <summary>
 	/// True within 10% either side: r 1.5 accepts 1.35 to 1.65, with both ends excluded.
 	/// </summary>
-	bool compareTo(float l,float r)
+	bool isNear(float l,float r)
 	{
 		return l>r*0.9f && l<r*1.1f;
 	}
