@@ -42,17 +42,17 @@ public class Config : MonoBehaviour {
     /// Tag gives its string. Anything else is returned as stored.
     /// </summary>
     public object _get(string key) {
-        object obj = configs[key];
-        if (obj is Pair) {
-            return (obj as Pair).obj;
+        object stored = configs[key];
+        if (stored is Pair) {
+            return (stored as Pair).obj;
         }
-        else if (obj is LayerMask) {
-            return ((LayerMask)obj).mask;
+        else if (stored is LayerMask) {
+            return ((LayerMask)stored).mask;
         }
-        else if (obj is Tag) {
-            return ((Tag)obj).value;
+        else if (stored is Tag) {
+            return ((Tag)stored).value;
         }
-        return obj;
+        return stored;
     }
 
 
