@@ -21,9 +21,9 @@ public class MsgBox : MonoBehaviour {
 
 		Tween tween = new Tween(transform,0.5f,0,Equations.outCubic);
 		Vector3 v = UIManager.singleton.UICamera.transform.position;
-		Vector3 v1 = UIManager.singleton.UICamera.transform.forward;
-		v1.Scale(new Vector3(10,10,10));
-		v += v1;
+		Vector3 forward = UIManager.singleton.UICamera.transform.forward;
+		forward.Scale(new Vector3(10,10,10));
+		v += forward;
 		// It slides down from 50 units above a point 10 units in front of the UI camera.
 		tween.fromTo("position",v + new Vector3(0,50,0),v);
 		UIManager.tweener.addTweenRemoveLast(tween);
@@ -64,9 +64,9 @@ public class MsgBox : MonoBehaviour {
 	private void hide(){
 		Tween tween = new Tween(transform,0.5f,0,Equations.outCubic);
 		Vector3 v = UIManager.singleton.UICamera.transform.position;
-		Vector3 v1 = UIManager.singleton.UICamera.transform.forward;
-		v1.Scale(new Vector3(10,10,10));
-		v += v1;
+		Vector3 forward = UIManager.singleton.UICamera.transform.forward;
+		forward.Scale(new Vector3(10,10,10));
+		v += forward;
 		tween.fromTo("position",v ,v + new Vector3(0,50,0));
 		tween.onComplete = delegate() {
 			// The box is destroyed only when it has slid out, so it cannot be used again.
