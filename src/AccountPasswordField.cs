@@ -9,7 +9,7 @@ public class AccountPasswordField : TextField {
 	/// wraps back to 0, so the first Enter moves to password, the second submits and the third
 	/// returns to account.
 	/// </summary>
-	int curr = 0;
+	int focusStep = 0;
 	
 	protected void onTouchUpAsButton(Touch touch)
 	{
@@ -26,12 +26,12 @@ public class AccountPasswordField : TextField {
 		rc.y += offset * Camera.main.pixelHeight;
 		GUI.SetNextControlName("password");
 		passwordText = GUI.PasswordField(rc, passwordText, char.Parse("*"), 32, UIManager.singleton.guiSkin.textField);
-		if ( curr == 0) { 
+		if ( focusStep == 0) { 
 			GUI.FocusControl("account");
-			curr += 1;
-		} else if ( curr == 2 ) {
+			focusStep += 1;
+		} else if ( focusStep == 2 ) {
 			GUI.FocusControl("password");
-			curr += 1;	
+			focusStep += 1;	
 		}
 	}
 	
@@ -41,12 +41,12 @@ public class AccountPasswordField : TextField {
 		
 		foreach (char c in Input.inputString) {
 			if (c == char.Parse("\n") || c == char.Parse("\r") )	{
-				if ( curr == 3) {
+				if ( focusStep == 3) {
 					onEnterKeyHandle();
 				}
-				curr += 1;
-				if (curr >=5 ) 
-					curr = 0;
+				focusStep += 1;
+				if (focusStep >=5 ) 
+					focusStep = 0;
 			}
 		}
 	}
