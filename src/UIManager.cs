@@ -141,7 +141,7 @@ public class UIManager : MonoBehaviour
 		mAudioSource.clip=clickSound;
 		mAudioSource.Play();
 	}
-	public void playSound2d(AudioClip s)
+	public void playSound2d(AudioClip clip)
 	{
 		if (null==mAudioSource)
 		{
@@ -151,7 +151,7 @@ public class UIManager : MonoBehaviour
 		{
 			mAudioSource.Stop();
 		}
-		mAudioSource.clip=s;
+		mAudioSource.clip=clip;
 		mAudioSource.Play();
 	}
 
