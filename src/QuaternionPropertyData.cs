@@ -3,7 +3,7 @@ using UnityEngine;
 public class QuaternionPropertyData : TPropertyData<Quaternion, QuaternionPropertyData>
 {
     public QuaternionPropertyData( object element, string property, Equations.Function equation ) : base( element, property, equation ){}
-    public QuaternionPropertyData( object element, string property, Equations.Function t, Quaternion start_, Quaternion dest_ ) : base( element, property, t, start_, dest_){}
+    public QuaternionPropertyData( object element, string property, Equations.Function equation, Quaternion start_, Quaternion dest_ ) : base( element, property, equation, start_, dest_){}
     public QuaternionPropertyData( object element, Equations.Function equation ) : base( element, equation ){}
 
     /// <summary>
