@@ -78,7 +78,7 @@ public class CameraWater : MonoBehaviour {
 			, UnityEngine.Random.Range(leftBottom.localPosition.y, rightTop.localPosition.y)
 			, UnityEngine.Random.Range(leftBottom.localPosition.z, rightTop.localPosition.z)
 				);
-		GameObject go = Instantiate (waterPrefab) as GameObject;
+		GameObject go = Instantiate (waterPrefab);
 		go.transform.parent = root;
 		go.transform.localPosition = pos;
 		go.transform.localEulerAngles = Vector3.zero;

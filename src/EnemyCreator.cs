@@ -172,7 +172,7 @@ public class EnemyCreator : MonoBehaviour {
 	protected Z3Actor createEnemy()
 	{
 		
-		GameObject eg = GameObject.Instantiate( enemyPrefab[UnityEngine.Random.Range(0, enemyPrefab.Length)].gameObject ) as GameObject;
+		GameObject eg = GameObject.Instantiate( enemyPrefab[UnityEngine.Random.Range(0, enemyPrefab.Length)].gameObject );
 		eg.transform.parent = this.enemyRoot;
 		eg.name = "enemy" + _index++;
 		

@@ -57,7 +57,7 @@ public class List3d : Scroll {
 	}
 	
 	public Item3d addItem(string text,bool updataPos){
-		GameObject itemObject = GameObject.Instantiate(itemPrefab) as GameObject;
+		GameObject itemObject = GameObject.Instantiate(itemPrefab);
 		itemObject.transform.parent = transform;
 		itemObject.transform.localPosition = new Vector3(0,0,0);
 		Item3d item = itemObject.AddComponent<Item3d>();

@@ -293,7 +293,7 @@ public class Z3Actor : Actor {
         }
         Zoo3 game = Zoo3.singleton;
         if (hp > 0) {
-            GameObject sprayClone = (GameObject)GameObject.Instantiate(game.sprayPrefab);
+            GameObject sprayClone = GameObject.Instantiate(game.sprayPrefab);
 		    sprayClone.transform.parent = App.singleton.temp;		  	
 			sprayClone.transform.position = transform.position - Camera.main.transform.forward;
 			sprayClone.transform.rotation = Camera.main.transform.rotation;
@@ -442,7 +442,7 @@ public class Z3Actor : Actor {
             GetComponent<AudioSource>().clip = Zoo3.singleton.deadSound;
             GetComponent<AudioSource>().Play();
         }
-        GameObject deadEffectClone = (GameObject)GameObject.Instantiate(Zoo3.singleton.deadEffectPrefab);
+        GameObject deadEffectClone = GameObject.Instantiate(Zoo3.singleton.deadEffectPrefab);
         deadEffectClone.transform.position = this.transform.position;
         GameUI.singleton.propTimeAdd();
     }
@@ -497,7 +497,7 @@ public class Z3Actor : Actor {
             GetComponent<AudioSource>().clip = Zoo3.singleton.fly2CommodeTipsSound;
             GetComponent<AudioSource>().Play();
         }
-        GameObject fly2CommodeEffectClone = (GameObject)GameObject.Instantiate(Zoo3.singleton.fly2CommodeEffect);
+        GameObject fly2CommodeEffectClone = GameObject.Instantiate(Zoo3.singleton.fly2CommodeEffect);
         fly2CommodeEffectClone.name = "fly2CommodeEffect";
         // The prefab's local position is kept as its offset from the fly once it is attached.
         Vector3 pos = fly2CommodeEffectClone.transform.localPosition;
@@ -509,7 +509,7 @@ public class Z3Actor : Actor {
         Transform biaoQingTransform = this.transform.Find("BiaoQing");
         if (biaoQingTransform == null) {
             Zoo3 zoo3 = Zoo3.singleton;
-            biaoQingTransform = ((GameObject)GameObject.Instantiate(zoo3.BiaoQingPrefab)).transform;
+            biaoQingTransform = GameObject.Instantiate(zoo3.BiaoQingPrefab).transform;
             biaoQingTransform.parent = this.transform;
             biaoQingTransform.name = "BiaoQing";
             biaoQingTransform.localPosition = zoo3.BiaoQingOffset;
@@ -538,7 +538,7 @@ public class Z3Actor : Actor {
                     }
                      
                     Zoo3 zoo3 = Zoo3.singleton;
-                    biaoQingTransform = ((GameObject)GameObject.Instantiate(zoo3.gameoverBiaoQingPrefab)).transform;
+                    biaoQingTransform = GameObject.Instantiate(zoo3.gameoverBiaoQingPrefab).transform;
                     biaoQingTransform.parent = this.transform;
                     biaoQingTransform.name = "BiaoQing";
                     biaoQingTransform.localPosition = zoo3.BiaoQingOffset;
